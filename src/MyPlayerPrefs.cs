@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+
+public class MyPlayerPrefs : MonoBehaviour
+{
+
+
+    public static string get_kernel_value(){
+        string result = PlayerPrefs.GetString("my_prefs");
+        return result;
+    }
+
+    public static void set_kernel_value(string my_prefs){
+        PlayerPrefs.SetString("my_prefs", my_prefs);
+        PlayerPrefs.Save();
+    }
+
+    private static Dictionary<string, string> GetDic(string key)
+    {
+        string theString = PlayerPrefs.GetString("my_prefs");
+        Dictionary<string, string> dictionary = null;
+        if (theString != null && !theString.Equals(string.Empty))
+        {
+            Serialization<string, string> dic = JsonUtility.FromJson<Serialization<string, string>>(theString);
+            if (dic != null)
+            {
+                dictionary = dic.ToDictionary();
+            }
+
+        }
+        if (dictionary == null)
+        {
+            dictionary = new Dictionary<string, string>();
+        }
+        return dictionary;
+    }
+
+    public static void SetList<T>(string key, T obj)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary.ContainsKey(key))
+        {
+            dictionary.Remove(key);
+        }
+        string theString = MyPlayerPrefs.Serialize<T>(obj);
+        dictionary.Add(key, string.Empty + theString);
+        string jsonString = JsonUtility.ToJson(new Serialization<string, string>(dictionary));
+        
+        PlayerPrefs.SetString("my_prefs", jsonString);
+        PlayerPrefs.Save();
+    }
+
+
+    public static T GetList<T>(string key)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            if (dictionary[key] == null)
+            {
+                return default(T);
+            }
+            T result = MyPlayerPrefs.Deserialize<T>(dictionary[key]);
+            return result;
+        }
+        return default(T);
+    }
+
+    private static string Serialize<T>(T obj)
+    {
+        BinaryFormatter binaryFormatter = new BinaryFormatter();
+        MemoryStream memoryStream = new MemoryStream();
+        binaryFormatter.Serialize(memoryStream, obj);
+        return Convert.ToBase64String(memoryStream.GetBuffer());
+    }
+
+    private static T Deserialize<T>(string str)
+    {
+        BinaryFormatter binaryFormatter = new BinaryFormatter();
+        MemoryStream serializationStream = new MemoryStream(Convert.FromBase64String(str));
+        return (T)((object)binaryFormatter.Deserialize(serializationStream));
+    }
+
+    public static void SetInt(string key, int value)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary.ContainsKey(key))
+        {
+            dictionary.Remove(key);
+        }
+        dictionary.Add(key, string.Empty + value);
+        string jsonString = JsonUtility.ToJson(new Serialization<string, string>(dictionary));
+        PlayerPrefs.SetString("my_prefs", jsonString);
+        PlayerPrefs.Save();
+    }
+    public static void SetString(string key, string value)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary.ContainsKey(key))
+        {
+            dictionary.Remove(key);
+        }
+        dictionary.Add(key, value);
+        string jsonString = JsonUtility.ToJson(new Serialization<string, string>(dictionary));
+        PlayerPrefs.SetString("my_prefs", jsonString);
+        PlayerPrefs.Save();
+    }
+
+    public static void SetFloat(string key, float value)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary.ContainsKey(key))
+        {
+            dictionary.Remove(key);
+        }
+        dictionary.Add(key, string.Empty + value);
+        string jsonString = JsonUtility.ToJson(new Serialization<string, string>(dictionary));
+        PlayerPrefs.SetString("my_prefs", jsonString);
+        PlayerPrefs.Save();
+    }
+    public static void SetBool(string key, bool value)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary.ContainsKey(key))
+        {
+            dictionary.Remove(key);
+        }
+        dictionary.Add(key, (!value) ? "0" : "1");
+        string jsonString = JsonUtility.ToJson(new Serialization<string, string>(dictionary));
+        PlayerPrefs.SetString("my_prefs", jsonString);
+        PlayerPrefs.Save();
+    }
+    public static void SetLong(string key, long value)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary.ContainsKey(key))
+        {
+            dictionary.Remove(key);
+        }
+        dictionary.Add(key, string.Empty + value);
+        string jsonString = JsonUtility.ToJson(new Serialization<string, string>(dictionary));
+        PlayerPrefs.SetString("my_prefs", jsonString);
+        PlayerPrefs.Save();
+    }
+
+    public static string GetString(string key)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return dictionary[key];
+        }
+        return null;
+    }
+
+    public static string GetString(string key, string value)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return dictionary[key];
+        }
+        return value;
+    }
+
+    public static int GetInt(string key)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return int.Parse(dictionary[key]);
+        }
+        return 0;
+    }
+
+    public static int GetInt(string key, int value)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return int.Parse(dictionary[key]);
+        }
+        return value;
+    }
+
+    public static float GetFloat(string key)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return float.Parse(dictionary[key]);
+        }
+        return 0f;
+    }
+
+    public static float GetFloat(string key, float value)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return float.Parse(dictionary[key]);
+        }
+        return value;
+    }
+
+    public static bool GetBool(string key)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return dictionary[key].Equals("1");
+        }
+        return false;
+    }
+    public static bool GetBool(string key, bool value)
+    {
+
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return dictionary[key].Equals("1");
+        }
+        return value;
+    }
+    public static long GetLong(string key)
+    { 
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return long.Parse(dictionary[key]);
+        }
+        return 0L;
+    }
+
+    public static long GetLong(string key, long value)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null && dictionary.ContainsKey(key))
+        {
+            return long.Parse(dictionary[key]);
+        }
+        return value;
+    }
+
+    public static void DeleteKey(string key)
+    {
+        Dictionary<string, string> dictionary = MyPlayerPrefs.GetDic(key);
+        if (dictionary != null)
+        {
+            dictionary.Remove(key);
+        }
+        string jsonString = JsonUtility.ToJson(new Serialization<string, string>(dictionary));
+        PlayerPrefs.SetString("my_prefs", jsonString);
+        PlayerPrefs.Save();
+    }
+
+}

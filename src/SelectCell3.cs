@@ -1,0 +1,44 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SelectCell3 : MonoBehaviour {
+    [SerializeField]
+    public Text CellTitle;
+
+    [SerializeField]
+    GameObject CellLockedImage;
+
+    [SerializeField]
+    GameObject CellImage;
+
+    public Action<int, int> action;
+
+    public int index;
+    public int section;
+
+    void Start () {
+		
+	}
+	
+    public void set_title(string title) {
+        this.CellTitle.text = title;
+    }
+
+    public void set_locked_image(bool flg) {
+        this.CellLockedImage.SetActive(flg);
+    }
+
+    public void set_cell_image(string image)
+    {
+        CellImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/menu/" + image);
+
+    }
+
+    public void on_click_cell() {
+        Debug.Log("click");
+        if (action != null) {
+            action(section, index);
+        }
+    }
+}
