@@ -1,0 +1,137 @@
+// Stand-in for the engine's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems)
+// and scene loading (UnityEngine.SceneManagement): state only, nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke() { foreach (UnityAction l in listeners.ToList()) l(); }
+    }
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke(T0 arg) { foreach (UnityAction<T0> l in listeners.ToList()) l(arg); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+    }
+    public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
+    public class PointerEventData : BaseEventData { public PointerEventData(EventSystem eventSystem) : base(eventSystem) { } }
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem current_;
+        public static EventSystem current { get { return current_ ?? (current_ = new EventSystem()); } }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; private set; }
+        public Scene(string name) : this() { this.name = name; }
+        public bool IsValid() { return !string.IsNullOrEmpty(name); }
+    }
+    public static class SceneManager
+    {
+        internal static Scene active = new Scene("");
+        public static Scene GetActiveScene() { return active; }
+        /// <summary>The scene changes at the start of the next frame, as in the engine.</summary>
+        public static void LoadScene(string sceneName) { Runtime.pendingScene = sceneName; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+    using UnityEngine.EventSystems;
+
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+    }
+    public class MaskableGraphic : Graphic { }
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+        public bool supportRichText = true;
+        public TextAnchor alignment;
+    }
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public bool preserveAspect;
+        public float fillAmount = 1f;
+    }
+    public class RawImage : MaskableGraphic { public Texture texture; }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public bool IsInteractable() { return interactable && isActiveAndEnabled; }
+    }
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool isOn_;
+        public bool isOn { get { return isOn_; } set { if (isOn_ == value) return; isOn_ = value; onValueChanged.Invoke(value); } }
+    }
+    public class InputField : Selectable, IPointerClickHandler
+    {
+        public class OnChangeEvent : UnityEvent<string> { }
+        public class SubmitEvent : UnityEvent<string> { }
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public int characterLimit;
+        string text_ = "";
+        public string text { get { return text_; } set { value = value ?? ""; if (text_ == value) return; text_ = value; onValueChanged.Invoke(value); } }
+        /// <summary>No one holds the device's keyboard here, so a field is never focused.</summary>
+        public bool isFocused { get { return false; } }
+        public void OnPointerClick(PointerEventData eventData) { }
+        public void ActivateInputField() { }
+    }
+    public class Scrollbar : Selectable
+    {
+        public float value, size;
+    }
+    public class Shadow : UIBehaviour
+    {
+        public Color effectColor = new Color(0, 0, 0, 0.5f);
+        public Vector2 effectDistance = new Vector2(1, -1);
+    }
+    public class Outline : Shadow { }
+}
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+}
