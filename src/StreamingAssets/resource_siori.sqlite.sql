@@ -77,13 +77,13 @@ CREATE TABLE tb_talk3 (
 );
 
 INSERT INTO MSTstage (stageID, name, description, coin, level, missCnt, imgPath, x, y, con1X, con1Y, con2X, con2Y)
-  VALUES ('A0010', '第1話', '図書委員の彼女', 0, 1, 3, 'story_siori_a0010', 1, 1, 1, 2, 2, 2);
+  VALUES ('A0010', '図書室の第1話', '図書委員の彼女', 0, 1, 3, 'story_siori_a0010', 1, 1, 1, 2, 2, 2);
 INSERT INTO MSTstage (stageID, name, description, coin, level, missCnt, imgPath, x, y, con1X, con1Y, con2X, con2Y)
-  VALUES ('A0020', '第2話', '栞とふたりで', 500, 2, 3, 'story_siori_a0020', 1, 2, 2, 3, 0, 0);
+  VALUES ('A0020', '図書室の第2話', '栞とふたりで', 500, 2, 3, 'story_siori_a0020', 1, 2, 2, 3, 0, 0);
 INSERT INTO MSTstage (stageID, name, description, coin, level, missCnt, imgPath, x, y, con1X, con1Y, con2X, con2Y)
-  VALUES ('A0030', '第2話', 'すれちがう想い', 0, 2, 3, 'story_siori_a0030', 2, 2, 2, 3, 0, 0);
+  VALUES ('A0030', '雨の日の第2話', 'すれちがう想い', 0, 2, 3, 'story_siori_a0030', 2, 2, 2, 3, 0, 0);
 INSERT INTO MSTstage (stageID, name, description, coin, level, missCnt, imgPath, x, y, con1X, con1Y, con2X, con2Y)
-  VALUES ('E0100', 'エンディング', '桜の約束', 0, 1, 0, 'story_siori_e0100', 2, 3, 0, 0, 0, 0);
+  VALUES ('E0100', '桜のエンディング', '桜の約束', 0, 1, 0, 'story_siori_e0100', 2, 3, 0, 0, 0, 0);
 
 INSERT INTO MSTstageRelease (stageID, releaseScore1, releaseScore2, okNextID, ng1NextID, ng2NextID)
   VALUES ('A0010', 30, 10, 'A0020', 'A0030', 'A0030');

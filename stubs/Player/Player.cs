@@ -56,6 +56,11 @@ public class Player
         { "StageResultView", typeof(Image) },
         { "TalkPopupView", typeof(TalkPopupViewController) },
     };
+    /// <summary>Parts of a scene's controller that the scene keeps hidden until the code shows them.</summary>
+    public static readonly Dictionary<string, string[]> Hidden = new Dictionary<string, string[]>
+    {
+        { "HomeScene", new[] { "tutoView", "tuto_btn", "tuto_pic", "tuto_msg" } },
+    };
     static readonly Dictionary<string, string> Tags = new Dictionary<string, string> { { "PauseView", "PAUSEVIEW_TAG" } };
 
     readonly StringBuilder log = new StringBuilder();
@@ -86,7 +91,13 @@ public class Player
         canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height);
         var obj = new GameObject(controller.Name);
         obj.transform.SetParent(canvas.transform, false);
+        obj.SetActive(false);
         obj.AddComponent(controller);
+        string[] hidden;
+        if (Hidden.TryGetValue(name, out hidden))
+            foreach (Transform child in obj.transform)
+                if (hidden.Contains(child.gameObject.name)) child.gameObject.SetActive(false);
+        obj.SetActive(true);
         Transform keyboard = obj.transform.Find("keyboard_controller");
         if (keyboard != null) AddBackspaceKey(keyboard.gameObject);
         return true;

@@ -2,7 +2,8 @@
 // is ready only after SetReady(true) (a test or the host); then each started spot is announced to
 // every observer GameObject (found by name) on the next frame with imobileSdkAdsSpotDidReady.
 // show logs "[ad] i-mobile <spot> shown" and, on the next frame, sends imobileSdkAdsSpotDidShow
-// and imobileSdkAdsSpotDidClose the same way.
+// and imobileSdkAdsSpotDidClose the same way. Setting IMOBILE_AD_READY=1 makes ads ready from the
+// start (for a person at the Player).
 using System.Collections.Generic;
 using UnityEngine;
 using PluginStandIns;
@@ -12,7 +13,7 @@ public static class IMobileSdkAdsUnityPlugin
     static readonly List<string> observers = new List<string>();
     static readonly List<string> registered = new List<string>();
     static readonly List<string> started = new List<string>();
-    static bool ready;
+    static bool ready = System.Environment.GetEnvironmentVariable("IMOBILE_AD_READY") == "1";
 
     /// <summary>Whether ads are ready (false until SetReady(true)).</summary>
     public static bool IsReady { get { return ready; } }
@@ -66,7 +67,7 @@ public static class IMobileSdkAdsUnityPlugin
         observers.Clear();
         registered.Clear();
         started.Clear();
-        ready = false;
+        ready = System.Environment.GetEnvironmentVariable("IMOBILE_AD_READY") == "1";
     }
 
     static void AnnounceReady(string spotId)
