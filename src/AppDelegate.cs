@@ -307,9 +307,15 @@ public class AppDelegate : MonoBehaviour {
 	#endregion
 
 	#region 課金
+	/// <summary>
+	/// Sets up the store and keeps each product's price as the store shows it (price_&lt;product id&gt;), which the shop lists.
+	/// </summary>
 	public void setup_purchase()
 	{
 		Store.Setup();
+		foreach (AddonBean ab in new AddonClient().getAllData()) {
+			MyPlayerPrefs.SetString("price_" + ab.product_id, Store.Price(ab.product_id));
+		}
 	}
 
 	/// <summary>

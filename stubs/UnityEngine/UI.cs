@@ -75,7 +75,9 @@ namespace UnityEngine.UI
     public class MaskableGraphic : Graphic { }
     public class Text : MaskableGraphic
     {
-        public string text = "";
+        string text_ = "";
+        /// <summary>Never null: null is kept as "", as the engine does.</summary>
+        public string text { get { return text_; } set { text_ = value ?? ""; } }
         public int fontSize = 14;
         public bool supportRichText = true;
         public TextAnchor alignment;
