@@ -124,7 +124,7 @@ public class SysFreeClient : DataBaseClient{
 				string text2 = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", 1, categoryNo, 0, 2});
 				Debug.Log(text2);
 				this.innerDB.ExecuteNonQuery(text2);
-				MyPlayerPrefs.SetString("tmp_nextStage", "YES");
+				MyPlayerPrefs.SetBool("tmp_nextStage", true);
 			}else{
 				Debug.Log("すでにある２");
 			}

@@ -253,7 +253,9 @@ namespace UnityEngine
                 if (url.StartsWith("file://"))
                 {
                     string path = url.Substring("file://".Length);
-                    if (File.Exists(path)) bytes = File.ReadAllBytes(path); else error = "Couldn't open file " + path;
+                    if (File.Exists(path)) bytes = File.ReadAllBytes(path);
+                    else if (path.EndsWith(".mp3")) bytes = new byte[0]; // sound that is not here is silent, as everywhere
+                    else error = "Couldn't open file " + path;
                     return;
                 }
                 if (Application.internetReachability == NetworkReachability.NotReachable) { error = "Cannot resolve destination host"; return; }
