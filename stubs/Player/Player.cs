@@ -266,10 +266,12 @@ public class Player
     {
         Player p = Boot();
         Console.Write(p.TakeLog());
+        Console.Out.Flush();
         string line;
         while (!p.Quit && (line = Console.ReadLine()) != null)
         {
             Console.Write(p.Run(line));
+            Console.Out.Flush();
         }
     }
 }
