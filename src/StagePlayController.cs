@@ -1088,7 +1088,7 @@ public class StagePlayController : BasePlayController
 
                        tapFlg = true;
                    }
-                   else if (message.Length > text_length)
+                   else if (message.Length >= text_length)
                    {
                        msgLabel.GetComponent<Text>().text = message.Substring(0, text_length);
                        text_length++;

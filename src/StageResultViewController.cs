@@ -69,6 +69,7 @@ public class StageResultViewController : BaseResultViewController {
 
 								if (bean.releaseScore2 == 0) {
 										tmpStageClient.insertStage (bean.ng1NextID);
+										g_nextStage = bean.ng1NextID;
 								} else {
 
 										if (totalScore >= bean.releaseScore2 && totalScore < bean.releaseScore1) {

@@ -60,6 +60,7 @@ public class Player
     public static readonly Dictionary<string, string[]> Hidden = new Dictionary<string, string[]>
     {
         { "HomeScene", new[] { "tutoView", "tuto_btn", "tuto_pic", "tuto_msg" } },
+        { "StagePlayScene", new[] { "keyboard_controller", "start_image", "continue_view", "edrole_title_label", "roleLabel" } },
     };
     static readonly Dictionary<string, string> Tags = new Dictionary<string, string> { { "PauseView", "PAUSEVIEW_TAG" } };
 
