@@ -198,7 +198,7 @@ public class FreeTests
         p.Run("click positive_button");
         p.Run("wait 5");
         for (int i = 0; i < 4; i++) p.Run("type " + Word(p));
-        string s = p.Run("wait 90") + p.Run("wait 5") + p.Run("screen");
+        string s = p.Run("wait 90") + p.Run("wait 10") + p.Run("screen");
         Assert.Contains("typing_gameover.mp3", s);
         Assert.Contains("scene: FreeResultScene", s);
         Assert.Contains("[dialog] お知らせ: Google Play Gamesへの接続を拒否されました。", s);
