@@ -38,7 +38,6 @@ public class AppDelegate : MonoBehaviour {
 	AudioSource bgmSource;
 	AudioSource seSource;
 	AudioSource voiceSource;
-	float bgmVolume = 1.0f;
 	float seVolume = 1.0f;
 	NetworkReachability reachability;
 	Dictionary<string, Sprite> imageCache = new Dictionary<string, Sprite>();
@@ -182,7 +181,6 @@ public class AppDelegate : MonoBehaviour {
 	public void bgmPlay(string name, float volume)
 	{
 		Debug.Log("BGM: " + name);
-		bgmVolume = volume;
 		bgmSource.clip = Resources.Load<AudioClip>("sound/bgm/" + name);
 		setBgmVolume(volume);
 		bgmSource.Play();
@@ -211,7 +209,6 @@ public class AppDelegate : MonoBehaviour {
 
 	public void setBgmVolume(float volume)
 	{
-		bgmVolume = volume;
 		bgmSource.volume = MyPlayerPrefs.GetBool(Model.SW_BGM, true) ? volume : 0.0f;
 	}
 

@@ -16,10 +16,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float realtimeSinceStartup { get { return time; } }
         public static int frameCount { get; internal set; }
-        public static float timeScale = 1f;
     }
 
     public static class Debug
@@ -27,14 +24,11 @@ namespace UnityEngine
         /// <summary>Where the log goes; the host collects it.</summary>
         public static Action<string> Sink = Console.WriteLine;
         public static void Log(object message) { Sink(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Sink("Error: " + message); }
         public static void LogException(Exception e) { Sink("Exception: " + e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
 
     public static class Application
     {
@@ -50,11 +44,6 @@ namespace UnityEngine
             }
         }
         public static string streamingAssetsPath { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets"); } }
-        public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static string version = "1.0";
-        public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate;
         /// <summary>A network unless a test sets it otherwise.</summary>
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool quitRequested;
@@ -66,16 +55,14 @@ namespace UnityEngine
     {
         public static int width = 640;
         public static int height = 1136;
-        public static float dpi = 326;
     }
 
-    public enum KeyCode { None, Backspace, Return, Escape, Space }
+    public enum KeyCode { None, Escape }
     public static class Input
     {
         public static Vector3 mousePosition;
         public static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return held.Contains(key); }
     }
 
     public class Camera : Behaviour
@@ -147,9 +134,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { string v; int r; return Values.TryGetValue(key, out v) && int.TryParse(v, out r) ? r : defaultValue; }
         public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
         public static float GetFloat(string key, float defaultValue = 0) { string v; float r; return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {
             File.WriteAllLines(File_, Values.Select(kv => Escape(kv.Key) + "\t" + Escape(kv.Value)));
@@ -169,8 +154,8 @@ namespace UnityEngine
         AudioClip clip_;
         float startedAt;
         bool playing;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake;
+        public float volume = 1f;
+        public bool loop;
         public AudioClip clip { get { return clip_; } set { clip_ = value; playing = false; } }
         public float time { get { return isPlaying ? Time.time - startedAt : 0; } set { } }
         /// <summary>Plays for the clip's length in game time; no clip, or an unknown length, ends at once.</summary>
@@ -186,9 +171,8 @@ namespace UnityEngine
         {
             playing = true;
             startedAt = Time.time;
-            if (clip_ != null) Debug.Log("[sound] " + gameObject.name + " plays " + clip_.name + (volume <= 0 || mute ? " (muted)" : ""));
+            if (clip_ != null) Debug.Log("[sound] " + gameObject.name + " plays " + clip_.name + (volume <= 0 ? " (muted)" : ""));
         }
-        public void PlayOneShot(AudioClip c) { if (c != null) Debug.Log("[sound] " + gameObject.name + " plays " + c.name); }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
         public void UnPause() { if (clip_ != null) { playing = true; } }
@@ -283,13 +267,10 @@ namespace UnityEngine
             return server.TrimEnd('/') + u.PathAndQuery;
         }
 
-        public AudioClip GetAudioClip() { return GetAudioClip(false); }
-        public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
-        public AudioClip GetAudioClip(bool threeD, bool stream)
+        public AudioClip GetAudioClip()
         {
             return new AudioClip { name = url.StartsWith("file://") ? url.Substring(7) : url };
         }
-        public AudioClip audioClip { get { return GetAudioClip(); } }
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public void Dispose() { }
     }

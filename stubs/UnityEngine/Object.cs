@@ -13,10 +13,9 @@ namespace UnityEngine
         internal bool destroyed;
         string objName;
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
-        public override int GetHashCode() { return GetInstanceID(); }
+        public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -44,7 +43,6 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type) { return Runtime.ActiveComponents(type).FirstOrDefault(); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type) { return Runtime.ActiveComponents(type).ToArray(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Runtime.ActiveComponents(typeof(T)).Cast<T>().ToArray(); }
     }
 
@@ -58,7 +56,6 @@ namespace UnityEngine
         internal bool isAsset;
         internal Func<GameObject> maker;
         public string tag = "Untagged";
-        public int layer;
         public Transform transform { get; private set; }
 
         public GameObject() : this("New Game Object") { }
@@ -92,8 +89,6 @@ namespace UnityEngine
             bool now = activeInHierarchy;
             if (was != now) Runtime.ActiveChanged(this, now);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public Component AddComponent(Type type)
         {
@@ -129,7 +124,6 @@ namespace UnityEngine
             return GetComponent<T>();
         }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T[] GetComponentsInChildren<T>() { return Runtime.Descendants(this).Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray(); }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -149,8 +143,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name) { return Runtime.Find(name); }
         public static GameObject FindGameObjectWithTag(string tag) { return Runtime.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Runtime.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
     }
 
     public class Component : Object
@@ -164,8 +156,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
     }
@@ -192,18 +182,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Runtime.FindMethod(GetType(), methodName).Invoke(this, new object[0]));
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines) if (c.routine == routine) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(Runtime.Delayed(time, () => Runtime.FindMethod(GetType(), methodName).Invoke(this, new object[0])));
-        }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -216,8 +194,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parent_; } set { SetParent(value); } }
         public Transform root { get { return parent_ == null ? this : parent_.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -236,8 +212,6 @@ namespace UnityEngine
             set { localPosition = parent_ == null ? value : value - parent_.position; }
         }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
         public Transform Find(string n)
         {
             Transform t = this;
@@ -248,8 +222,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public void SetAsLastSibling() { if (parent_ != null) { parent_.children.Remove(this); parent_.children.Add(this); } }
-        public void SetAsFirstSibling() { if (parent_ != null) { parent_.children.Remove(this); parent_.children.Insert(0, this); } }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
@@ -257,13 +229,12 @@ namespace UnityEngine
     {
         public enum Axis { Horizontal, Vertical }
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f), offsetMin, offsetMax;
+        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition
         {
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;

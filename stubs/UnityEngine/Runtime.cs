@@ -206,11 +206,6 @@ namespace UnityEngine
             Advance(c);
             return c;
         }
-        internal static IEnumerator Delayed(float seconds, Action action)
-        {
-            yield return new WaitForSeconds(seconds);
-            action();
-        }
 
         static void Advance(Coroutine c)
         {
@@ -250,7 +245,6 @@ namespace UnityEngine
                 }
                 mb.coroutines.RemoveAll(c => c.done);
             }
-            foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate");
             foreach (var d in doomed.ToList())
                 if (d.Value <= Time.time + 1e-4f) { doomed.Remove(d); DestroyNow(d.Key); }
         }
@@ -321,7 +315,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }

@@ -30,7 +30,7 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() { return isActiveAndEnabled; }
+        public bool IsActive() { return isActiveAndEnabled; }
     }
     public class BaseEventData { public BaseEventData(EventSystem eventSystem) { } }
     public class PointerEventData : BaseEventData { public PointerEventData(EventSystem eventSystem) : base(eventSystem) { } }
@@ -40,8 +40,7 @@ namespace UnityEngine.EventSystems
     {
         static EventSystem current_;
         public static EventSystem current { get { return current_ ?? (current_ = new EventSystem()); } }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { }
     }
 }
 
@@ -51,7 +50,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; private set; }
         public Scene(string name) : this() { this.name = name; }
-        public bool IsValid() { return !string.IsNullOrEmpty(name); }
     }
     public static class SceneManager
     {
@@ -72,23 +70,20 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public bool raycastTarget = true;
     }
-    public class MaskableGraphic : Graphic { }
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         string text_ = "";
         /// <summary>Never null: null is kept as "", as the engine does.</summary>
         public string text { get { return text_; } set { text_ = value ?? ""; } }
         public int fontSize = 14;
         public bool supportRichText = true;
-        public TextAnchor alignment;
     }
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public bool preserveAspect;
-        public float fillAmount = 1f;
     }
-    public class RawImage : MaskableGraphic { public Texture texture; }
+    public class RawImage : Graphic { public Texture texture; }
 
     public class Selectable : UIBehaviour
     {
@@ -113,13 +108,11 @@ namespace UnityEngine.UI
         public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public int characterLimit;
         string text_ = "";
         public string text { get { return text_; } set { value = value ?? ""; if (text_ == value) return; text_ = value; onValueChanged.Invoke(value); } }
         /// <summary>No one holds the device's keyboard here, so a field is never focused.</summary>
         public bool isFocused { get { return false; } }
         public void OnPointerClick(PointerEventData eventData) { }
-        public void ActivateInputField() { }
     }
     public class Scrollbar : Selectable
     {
@@ -128,12 +121,5 @@ namespace UnityEngine.UI
     public class Shadow : UIBehaviour
     {
         public Color effectColor = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance = new Vector2(1, -1);
     }
-    public class Outline : Shadow { }
-}
-
-namespace UnityEngine
-{
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }
