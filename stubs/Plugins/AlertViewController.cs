@@ -39,7 +39,6 @@ public static class AlertViewController
     public static string OpenText { get { return open.Count > 0 ? open[open.Count - 1].Text : null; } }
 
     /// <summary>How many dialogs are open.</summary>
-    public static int OpenCount { get { return open.Count; } }
 
     /// <summary>
     /// Answers the newest dialog, as a person tapping its OK (true) or cancel (false) button:

@@ -15,9 +15,6 @@ public static class IMobileSdkAdsUnityPlugin
     static readonly List<string> started = new List<string>();
     static bool ready = System.Environment.GetEnvironmentVariable("IMOBILE_AD_READY") == "1";
 
-    /// <summary>Whether ads are ready (false until SetReady(true)).</summary>
-    public static bool IsReady { get { return ready; } }
-
     /// <summary>
     /// Makes ads ready or not. Becoming ready announces every started spot to the observers on
     /// the next frame.

@@ -108,7 +108,6 @@ namespace PluginStandIns
             IMobileSdkAdsUnityPlugin.Reset();
             AdfurikunMovieRewardUtility.Reset();
             Store.Reset();
-            BannerAd.Reset();
             GameServices.Reset();
         }
     }

@@ -52,22 +52,15 @@ public static class Store
 /// <summary>The banner ad: shown or removed, logged.</summary>
 public static class BannerAd
 {
-    /// <summary>Whether the banner is showing.</summary>
-    public static bool IsShown { get; private set; }
-
     public static void Show()
     {
-        IsShown = true;
         Debug.Log("[ad] banner shown");
     }
 
     public static void Remove()
     {
-        IsShown = false;
         Debug.Log("[ad] banner removed");
     }
-
-    public static void Reset() { IsShown = false; }
 }
 
 /// <summary>Game services (sign-in, leaderboards): sign-in is always refused here.</summary>
