@@ -1,5 +1,5 @@
 // Stand-in for Adfurikun's movie reward utility (rewarded video ads): no video is fetched or
-// played. A movie is prepared (while the device has a network) unless SetReady(false);
+// played. A movie is prepared while the device has a network;
 // playMovieReward logs "[ad] movie reward played" and, on the next frame, reports StartPlaying,
 // FinishedPlaying and AdClose to the GameObject given to setMovieRewardSrcObject, each through
 // SendMessage("MovieRewardCallback", ArrayList { (int)status, message, ad key }).
@@ -26,7 +26,6 @@ public class AdfurikunMovieRewardUtility
 
     const string AdKey = "movie_reward";
     static AdfurikunMovieRewardUtility instance_;
-    static bool ready = true;
     GameObject source;
 
     public static AdfurikunMovieRewardUtility instance
@@ -34,15 +33,12 @@ public class AdfurikunMovieRewardUtility
         get { return instance_ ?? (instance_ = new AdfurikunMovieRewardUtility()); }
     }
 
-    /// <summary>Makes a movie available or not (available by default).</summary>
-    public static void SetReady(bool value) { ready = value; }
-
-    /// <summary>Forgets the callback object and makes a movie available again (a new game, for the host and tests).</summary>
-    public static void Reset() { instance_ = null; ready = true; }
+    /// <summary>Forgets the callback object (a new game, for the host and tests).</summary>
+    public static void Reset() { instance_ = null; }
 
     public bool isPreparedMovieReward()
     {
-        return ready && Application.internetReachability != NetworkReachability.NotReachable;
+        return Application.internetReachability != NetworkReachability.NotReachable;
     }
 
     public void setMovieRewardSrcObject(GameObject gameObject)

@@ -38,8 +38,6 @@ public static class AlertViewController
     /// <summary>The newest open dialog as "title: message" (just the message when it has no title); null when none is open.</summary>
     public static string OpenText { get { return open.Count > 0 ? open[open.Count - 1].Text : null; } }
 
-    /// <summary>How many dialogs are open.</summary>
-
     /// <summary>
     /// Answers the newest dialog, as a person tapping its OK (true) or cancel (false) button:
     /// closes it, then runs that button's delegate if it has one. False when no dialog is open.

@@ -72,7 +72,7 @@ public static class LeanTween
         Vector3 from = Vector3.zero;
         return new LTDescr(gameObject, time,
             () => from = gameObject.transform.localScale,
-            k => gameObject.transform.localScale = Between(from, to, k));
+            k => gameObject.transform.localScale = Vector3.Lerp(from, to, k));
     }
 
     /// <summary>Takes the object's localPosition from where it is when the tween starts to 'to'.</summary>
@@ -81,18 +81,12 @@ public static class LeanTween
         Vector3 from = Vector3.zero;
         return new LTDescr(gameObject, time,
             () => from = gameObject.transform.localPosition,
-            k => gameObject.transform.localPosition = Between(from, to, k));
+            k => gameObject.transform.localPosition = Vector3.Lerp(from, to, k));
     }
 
     /// <summary>Calls the action once delayTime seconds have passed.</summary>
     public static LTDescr delayedCall(float delayTime, Action callback)
     {
         return new LTDescr(null, delayTime, null, null).setOnComplete(callback);
-    }
-
-    // The point at k along the line from a to b, component by component.
-    static Vector3 Between(Vector3 a, Vector3 b, float k)
-    {
-        return new Vector3(a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k);
     }
 }

@@ -98,7 +98,7 @@ namespace PluginStandIns
         /// <summary>
         /// Drops pending plugin work (timers, tweens, downloads, SDK callbacks) and resets the
         /// stand-ins' own state: open native dialogs, permission grants, ad readiness and
-        /// observers, the store's Paid and prices, the banner and game services.
+        /// observers, the store's Paid and prices, the movie ad's callback object.
         /// </summary>
         public static void ResetAll()
         {
@@ -108,7 +108,6 @@ namespace PluginStandIns
             IMobileSdkAdsUnityPlugin.Reset();
             AdfurikunMovieRewardUtility.Reset();
             Store.Reset();
-            GameServices.Reset();
         }
     }
 }

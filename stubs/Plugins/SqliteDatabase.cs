@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Sqlite = Mono.Data.Sqlite;
 
@@ -25,7 +24,6 @@ public class SqliteDatabase
     {
         name = dbName;
         path = Path.Combine(Application.persistentDataPath, dbName);
-        EnsureCreated();
     }
 
     /// <summary>Runs a query and returns its rows.</summary>
@@ -80,7 +78,7 @@ public class SqliteDatabase
 
     Sqlite.SqliteConnection Open()
     {
-        // The file may have been deleted since this object was made (a wiped save folder).
+        // Made on first use, and again if the file was deleted since (a wiped save folder).
         EnsureCreated();
         var connection = new Sqlite.SqliteConnection("Data Source=" + path + ";Version=3;");
         try { connection.Open(); }
@@ -106,17 +104,15 @@ public class SqliteDatabase
             using (var connection = new Sqlite.SqliteConnection("Data Source=" + path + ";Version=3;"))
             {
                 connection.Open();
-                // One transaction makes the many INSERTs quick; a script that manages its own
-                // transactions is run as it is.
-                bool ownTransaction = Regex.IsMatch(sql, @"^\s*(BEGIN|COMMIT|ROLLBACK|END\s+TRANSACTION)\b", RegexOptions.IgnoreCase | RegexOptions.Multiline);
-                Sqlite.SqliteTransaction transaction = ownTransaction ? null : connection.BeginTransaction();
+                // One transaction makes the many INSERTs quick.
+                using (Sqlite.SqliteTransaction transaction = connection.BeginTransaction())
                 using (Sqlite.SqliteCommand command = connection.CreateCommand())
                 {
                     command.CommandText = sql;
                     command.Transaction = transaction;
                     command.ExecuteNonQuery();
+                    transaction.Commit();
                 }
-                if (transaction != null) { transaction.Commit(); transaction.Dispose(); }
             }
         }
         catch (Sqlite.SqliteException e)

@@ -63,38 +63,31 @@ public static class BannerAd
     }
 }
 
-/// <summary>Game services (sign-in, leaderboards): sign-in is always refused here.</summary>
+/// <summary>Game services (sign-in, leaderboards): sign-in is always refused here, so nothing is ever signed in.</summary>
 public static class GameServices
 {
-    /// <summary>Whether the player is signed in (never, here).</summary>
-    public static bool SignedIn { get; private set; }
-
     /// <summary>Asks to sign in: refused; on the next frame logs "[games] sign-in refused" and answers done(false).</summary>
     public static void SignIn(Action<bool> done)
     {
         PluginRunner.NextFrame(() =>
         {
-            SignedIn = false;
             Debug.Log("[games] sign-in refused");
             if (done != null) done(false);
         });
     }
 
-    /// <summary>Sends a score to a leaderboard: refused unless signed in; answered on the next frame.</summary>
+    /// <summary>Sends a score to a leaderboard: refused (not signed in); answered on the next frame.</summary>
     public static void ReportScore(long score, string board, Action<bool> done)
     {
         PluginRunner.NextFrame(() =>
         {
-            bool ok = SignedIn;
-            Debug.Log("[games] score " + score + " to " + board + (ok ? " reported" : " refused (not signed in)"));
-            if (done != null) done(ok);
+            Debug.Log("[games] score " + score + " to " + board + " refused (not signed in)");
+            if (done != null) done(false);
         });
     }
 
     public static void ShowLeaderboard()
     {
-        Debug.Log(SignedIn ? "[games] leaderboard shown" : "[games] leaderboard not shown (not signed in)");
+        Debug.Log("[games] leaderboard not shown (not signed in)");
     }
-
-    public static void Reset() { SignedIn = false; }
 }

@@ -26,8 +26,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return o != null; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Runtime.ScheduleDestroy(obj, t); }
+        public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) Runtime.ScheduleDestroy(obj); }
         public static void DestroyImmediate(Object obj) { Runtime.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
@@ -35,11 +34,8 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static Object Instantiate(Object original) { return Runtime.Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Runtime.Clone(original, parent); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Runtime.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Runtime.Clone(original, parent); }
+        public static Object Instantiate(Object original) { return Runtime.Clone(original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Runtime.Clone(original); }
 
         public static Object FindObjectOfType(Type type) { return Runtime.ActiveComponents(type).FirstOrDefault(); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -60,10 +56,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;

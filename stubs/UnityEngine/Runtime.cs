@@ -16,7 +16,7 @@ namespace UnityEngine
         public const float FrameStep = 0.05f;
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> doomed = new List<Object>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static int fillDepth;
         internal static string pendingScene;
@@ -183,7 +183,7 @@ namespace UnityEngine
             return child.AddComponent(type);
         }
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
             GameObject copy;
@@ -195,7 +195,6 @@ namespace UnityEngine
                 foreach (Component c in src.components) if (!(c is Transform)) copy.AddComponent(c.GetType());
             }
             copy.name = src.name + "(Clone)";
-            if (parent != null) copy.transform.SetParent(parent, false);
             return original is GameObject ? (Object)copy : copy.GetComponent(original.GetType());
         }
 
@@ -245,8 +244,7 @@ namespace UnityEngine
                 }
                 mb.coroutines.RemoveAll(c => c.done);
             }
-            foreach (var d in doomed.ToList())
-                if (d.Value <= Time.time + 1e-4f) { doomed.Remove(d); DestroyNow(d.Key); }
+            foreach (Object d in doomed.ToList()) { doomed.Remove(d); DestroyNow(d); }
         }
         static IEnumerable<MonoBehaviour> Live()
         {
@@ -263,7 +261,7 @@ namespace UnityEngine
             if (SceneBuilder == null || !SceneBuilder(name)) Debug.LogError("Scene '" + name + "' couldn't be loaded");
         }
 
-        internal static void ScheduleDestroy(Object obj, float t) { doomed.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
+        internal static void ScheduleDestroy(Object obj) { doomed.Add(obj); }
 
         internal static void DestroyNow(Object obj)
         {
