@@ -787,8 +787,6 @@ public class BaseResultViewController : PurchaseBase
         getcoin += 150;
         label_getCoin.GetComponent<Text>().text = string.Empty + getcoin;
 
-        sysBean.coin += 150;
-        systemClient.updateCoin(sysBean.coin);
 
         if (modeID == 1)
         {

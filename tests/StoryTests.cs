@@ -225,9 +225,11 @@ public class StoryTests
         Assert.Equal(935, clear.score);
         Assert.Equal(50, clear.rank);
         Assert.Equal(new[] { "A0020:0", "A0010:50" }, Stages());
+        p.Run("click btn_ad"); p.Run("wait 1");
+        Assert.Equal("283", p.Text("Canvas/StageResultViewController/label_getCoin"));
         p.Run("click btn_ok"); p.Run("wait 2");
         Assert.Equal("第2話", p.Text("Canvas/HomeViewController/label_newStoryName"));
-        Assert.Equal(3133, Sys().coin);
+        Assert.Equal(3283, Sys().coin);
     }
 
     [Theory]
