@@ -11,6 +11,14 @@ using UnityEngine;
 /// <seealso cref="shurink_scale"/>
 public class ButtonAnimeSet : MonoBehaviour {
 
+    // The resting size, as the object wakes, before a pop or a shrink changes it.
+    Vector3 rest_scale;
+
+    void Awake()
+    {
+        rest_scale = gameObject.transform.localScale;
+    }
+
     /// <summary>
     /// Runs each time the object is enabled, so the pop replays on every reactivation, not only on
     /// first display.
@@ -26,9 +34,10 @@ public class ButtonAnimeSet : MonoBehaviour {
     /// </summary>
     public void appear_anime()
     {
-        // The scale at call time is treated as the resting size; calling this again mid-animation
-        // would capture a shrunken scale as the new rest size.
-        Vector3 default_scale = gameObject.transform.localScale;
+        // Tweens still running from an earlier pop or shrink stop, and the pop grows to the resting
+        // size, so calling this again mid-animation or after a shrink keeps the size.
+        LeanTween.cancel(gameObject);
+        Vector3 default_scale = rest_scale;
         gameObject.transform.localScale = new Vector3(default_scale.x * 0.5f, default_scale.y * 0.5f, default_scale.z);
 
 
@@ -49,9 +58,8 @@ public class ButtonAnimeSet : MonoBehaviour {
                     LeanTween.value(gameObject, (float value) =>
                     {
                         float offset_scale = (1.0f - value) * 0.1f;
-                        // Eases back from an overshoot to the rest scale; x gets the offset twice,
-                        // so at value 0 a 1.0 scale is 1.2 wide and 1.1 tall.
-                        gameObject.transform.localScale = new Vector3(default_scale.x + offset_scale + offset_scale, default_scale.y + offset_scale, default_scale.z);
+                        // Eases back from the overshoot (1.1 for a 1.0 scale) to the rest scale.
+                        gameObject.transform.localScale = new Vector3(default_scale.x + offset_scale, default_scale.y + offset_scale, default_scale.z);
 
                     }, 0, 1.0f, 0.15f)
 

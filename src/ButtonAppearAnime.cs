@@ -33,7 +33,7 @@ public class ButtonAppearAnime : MonoBehaviour {
                     LeanTween.value(gameObject, (float value) =>
                     {
                         float offset_scale = (1.0f - value) * 0.1f;
-                        gameObject.transform.localScale = new Vector3(default_scale.x + offset_scale + offset_scale, default_scale.y + offset_scale, default_scale.z);
+                        gameObject.transform.localScale = new Vector3(default_scale.x + offset_scale, default_scale.y + offset_scale, default_scale.z);
                         // Alpha returns from 0.7 to fully opaque as the scale settles.
                         gameObject.GetComponent<CanvasGroup>().alpha = 0.7f+0.3f*value;
 

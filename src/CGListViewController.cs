@@ -45,17 +45,16 @@ public class CGListViewController : MyMonoBehaviour
 
         appDelegate = GameObject.Find("AppDelegate").GetComponent<AppDelegate>();
 
-        // An ad is shown while the list is open; remove_admob is called only from the Destroy
-        // method below.
+        // An ad is shown while the list is open; OnDestroy below removes it.
         appDelegate.show_admob();
 
         viewDidLoad();
     }
 
     /// <summary>
-    /// Named Destroy rather than OnDestroy, so Unity will not call it automatically.
+    /// Removes the ad when the screen is torn down.
     /// </summary>
-    private void Destroy()
+    private void OnDestroy()
     {
         appDelegate.remove_admob();
     }

@@ -30,10 +30,9 @@ public class CollectionViewController : MyMonoBehaviour
     }
 
     /// <summary>
-    /// Unity calls OnDestroy, not Destroy, so this method is never invoked by the engine; the ad
-    /// shown in Awake is not removed here.
+    /// Removes the ad shown in Awake when the screen is torn down.
     /// </summary>
-    void Destroy(){
+    void OnDestroy(){
         appDelegate.remove_admob();
     }
 

@@ -79,7 +79,7 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>
     public void LoadLevelNoFade(string scene)
     {
         save_scene();
-        StartCoroutine(TransScene(scene, time));
+        SceneManager.LoadScene(scene);
     }
 
     /// <summary>

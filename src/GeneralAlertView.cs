@@ -263,10 +263,10 @@ public class GeneralAlertView : MonoBehaviour
         Debug.Log("name:" + bean.name);
         if(bean.name != null && bean.name != "null"){
             alert.alertview.name_input_field.text = bean.name;
-            // The OK button stays hidden until textFieldDidEndEditing accepts the name, so an
-            // unchecked name cannot be saved from here.
-            alert.alertview.positive_button.gameObject.SetActive(false);
         }
+        // The OK button stays hidden until textFieldDidEndEditing accepts the name, so an
+        // unchecked name cannot be saved from here.
+        alert.alertview.positive_button.gameObject.SetActive(false);
 
         view.SetActive(true);
 

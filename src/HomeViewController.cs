@@ -100,10 +100,9 @@ public class HomeViewController : MyMonoBehaviour {
 		viewDidAppear();
 	}
 	/// <summary>
-	/// Unity calls OnDestroy on teardown, not a method named Destroy, so this method only runs when
-	/// something calls it by name.
+	/// Removes the ad shown in Awake when the screen is torn down.
 	/// </summary>
-	void Destroy()
+	void OnDestroy()
 	{
 		appDelegate.remove_admob();
 	}
@@ -651,17 +650,16 @@ public class HomeViewController : MyMonoBehaviour {
 
 		if(move == 1) {
 			LeanTween.value(this.gameObject, (float value)=>{
-				// Only the local x is animated, from ±100 to 0. y and z are filled from the world
-				// position, not the local one.
-				img_chara.transform.localPosition = new Vector3(-100 * (1 - value), img_chara.transform.position.y, img_chara.transform.position.z);
-				img_face.transform.localPosition = new Vector3(-100 * (1 - value), img_face.transform.position.y, img_face.transform.position.z);
+				// Only the local x is animated, from ±100 to 0; the local y and z stay.
+				img_chara.transform.localPosition = new Vector3(-100 * (1 - value), img_chara.transform.localPosition.y, img_chara.transform.localPosition.z);
+				img_face.transform.localPosition = new Vector3(-100 * (1 - value), img_face.transform.localPosition.y, img_face.transform.localPosition.z);
 				img_chara.GetComponent<CanvasGroup>().alpha = (value);
 			},0.0f,1.0f,0.2f).setEaseInOutQuart().setOnComplete(()=>{
 			});
 		} else {
 			LeanTween.value(this.gameObject, (float value)=>{
-				img_chara.transform.localPosition = new Vector3(100 * (1 - value), img_chara.transform.position.y, img_chara.transform.position.z);
-				img_face.transform.localPosition = new Vector3(100 * (1 - value), img_face.transform.position.y, img_face.transform.position.z);	
+				img_chara.transform.localPosition = new Vector3(100 * (1 - value), img_chara.transform.localPosition.y, img_chara.transform.localPosition.z);
+				img_face.transform.localPosition = new Vector3(100 * (1 - value), img_face.transform.localPosition.y, img_face.transform.localPosition.z);	
 				img_chara.GetComponent<CanvasGroup>().alpha = (value);
 			},0.0f,1.0f,0.2f).setEaseInOutQuart().setOnComplete(()=>{
 			});

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -80,8 +83,41 @@ public class MyPlayerPrefs : MonoBehaviour
     private static T Deserialize<T>(string str)
     {
         BinaryFormatter binaryFormatter = new BinaryFormatter();
+        binaryFormatter.Binder = new ListBinder(typeof(T));
         MemoryStream serializationStream = new MemoryStream(Convert.FromBase64String(str));
         return (T)((object)binaryFormatter.Deserialize(serializationStream));
+    }
+
+    /// <summary>
+    /// Lets the formatter make only the stored type and what it is built of (its generic arguments,
+    /// element and field types, and the generic collection parts over them); any other type that
+    /// the prefs name is refused.
+    /// </summary>
+    private class ListBinder : SerializationBinder
+    {
+        private readonly HashSet<Type> allowed = new HashSet<Type>();
+
+        public ListBinder(Type type)
+        {
+            Add(type);
+        }
+
+        private void Add(Type type)
+        {
+            if (type == null || !allowed.Add(type)) return;
+            if (type.HasElementType) Add(type.GetElementType());
+            foreach (Type arg in type.GetGenericArguments()) Add(arg);
+            for (Type t = type; t != null; t = t.BaseType)
+                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) Add(field.FieldType);
+        }
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            bool part = type != null && type.IsGenericType && type.Namespace == "System.Collections.Generic" && type.GetGenericArguments().All(allowed.Contains);
+            if (type == null || !(allowed.Contains(type) || part)) throw new SerializationException("Not a stored type: " + typeName);
+            return type;
+        }
     }
 
     public static void SetInt(string key, int value)

@@ -302,6 +302,7 @@ public class ShopViewController : PurchaseBase {
             sysClient.updateCoin(sys.coin + 1000);
             sysClient.updateSpCoin(sys.spcoin - 1);
             Util.playSE("se_chgCoin");
+            viewDidDisappear();//タイマーを止めて残り時間を保存、作り直したセルで再開
             foreach(Transform child in scroll_contents.transform) {
                 GameObject.Destroy(child.gameObject);
             }
@@ -373,6 +374,7 @@ public class ShopViewController : PurchaseBase {
         SystemBean sys = sysClient.getAllData();
         sys.spcoin = sys.spcoin + 1;
         sysClient.updateSpCoin(sys.spcoin);
+        viewDidDisappear();//タイマーを止めて残り時間を保存、作り直したセルで再開
         foreach(Transform child in scroll_contents.transform) {
             GameObject.Destroy(child.gameObject);
         }

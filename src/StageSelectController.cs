@@ -90,7 +90,7 @@ public class StageSelectController : MyMonoBehaviour,DownloadViewListener
 										cell.set_coin("0");
 								}
 
-								nowVersion = "1.0.0";
+								nowVersion = null;
 								if(Util.canReachability()){
 										ApiGetScriptVersion(areaBean.stageID);
 								}
@@ -257,7 +257,8 @@ public class StageSelectController : MyMonoBehaviour,DownloadViewListener
 				if (Util.canReachability ()) {
 						ScriptVersionClient verClient = new ScriptVersionClient (Util.getCharaSystemDB());
 						ScriptVersionBean verBean = verClient.getStageListData (bean.stageID);
-						if (verBean != null) {
+						// Compared only once the server has answered with its version.
+						if (verBean != null && this.nowVersion != null) {
 								UnityEngine.Debug.Log ("バージョン -> " + verBean.version);
 								UnityEngine.Debug.Log ("Rバージョン -> " + this.nowVersion);
 

@@ -24,7 +24,8 @@ public class SysStageListClient : DataBaseClient{
 				sysStageListBean.stageID = (string.Empty + dataRow["stageID"]);
 				sysStageListBean.score = int.Parse(string.Empty + dataRow["score"]);
 				sysStageListBean.createDate = (string.Empty + dataRow["createDate"]);
-				sysStageListBean.rank = int.Parse(string.Empty + dataRow["rank"]);
+				// A row from before the rank column was added has no rank (NULL): 0.
+				sysStageListBean.rank = dataRow["rank"] == null ? 0 : int.Parse(string.Empty + dataRow["rank"]);
 				list.Add(sysStageListBean);
 			}
 		}catch (SqliteException ex){

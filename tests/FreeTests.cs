@@ -80,7 +80,7 @@ public class FreeTests
         string log = Open(p, "SelectCell#1", "SelectCell3#1", "SelectCell2#2");
         Assert.Contains("voice: " + Play.SaveDir + "/voice/risa_typing_ready.mp3", log);
         Assert.Equal("3", p.Text("Canvas/FreePlayViewController/countdown_image/label_count"));
-        p.Run("wait 1");
+        p.Run("wait 0.5");
         Assert.Equal("2", p.Text("Canvas/FreePlayViewController/countdown_image/label_count"));
         p.Run("wait 4");
         Assert.Contains("editingChanged:q", p.Run("type q"));

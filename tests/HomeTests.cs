@@ -30,8 +30,12 @@ public class HomeTests
     public void CharacterSwitchReadsHerDatabasesAndSurvivesARestart()
     {
         Player p = Play.Home();
+        Obj("Canvas").transform.position = new Vector3(320, 568, 0); // a screen canvas sits at the screen's centre
         p.Run("call HomeViewController action_chgChara_right");
         Assert.Equal("図書室の第1話", p.Text("Canvas/HomeViewController/label_newStoryName"));
+        p.Run("wait 1");
+        Assert.Equal(Vector3.zero, Obj("img_chara").transform.localPosition); // slid in on x back to its place
+        Assert.Equal(Vector3.zero, Obj("img_face").transform.localPosition);
         Assert.False(Obj("btn_rightChara").activeSelf);
         Assert.True(Obj("btn_leftChara").activeSelf);
         p = Player.Boot();

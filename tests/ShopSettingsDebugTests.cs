@@ -80,6 +80,14 @@ public class ShopSettingsDebugTests
         Assert.StartsWith("29:", left);
         Assert.DoesNotContain("[ad]", p.Run("call ChgCoinCell#1 on_click_cell"));
         Assert.Equal(13, Sys().spcoin);
+
+        p.Run("call ChgCoinCell#2 on_click_cell"); // an exchange rebuilds the table mid countdown
+        p.Run("click positive_button");
+        left = TextAt(p, Rows + "ChgCoinCell(Clone)/label_num", 1);
+        Assert.StartsWith("29:", left);
+        p.Run("wait 2");
+        Assert.NotEqual(left, TextAt(p, Rows + "ChgCoinCell(Clone)/label_num", 1));
+        Assert.DoesNotContain("[ad]", p.Run("call ChgCoinCell#1 on_click_cell"));
     }
 
     [Fact]

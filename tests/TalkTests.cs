@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Talk mode and the voice collection, after the first ending.</summary>
@@ -42,6 +43,22 @@ public class TalkTests
         Assert.Contains("scene: TalkScene", p.Run("wait 1") + p.Run("screen"));
         p.Run("call TalkViewController action_back");
         Assert.Contains("scene: HomeScene", p.Run("wait 1") + p.Run("screen"));
+    }
+
+    [Fact]
+    public void ButtonsPopEvenlyAndKeepTheirSizeWhenShownAgainMidPop()
+    {
+        Play.Home();
+        var set = new GameObject("btn_back").AddComponent<ButtonAnimeSet>().transform;
+        var appear = new GameObject("btn_help").AddComponent<ButtonAppearAnime>().transform;
+        for (int i = 0; i < 5; i++) Runtime.Frame(); // grown, now settling from the overshoot
+        Assert.Equal(set.localScale.y, set.localScale.x, 4);
+        Assert.Equal(appear.localScale.y, appear.localScale.x, 4);
+        set.gameObject.SetActive(false);
+        set.gameObject.SetActive(true);
+        for (int i = 0; i < 20; i++) Runtime.Frame();
+        Assert.Equal(Vector3.one, set.localScale);
+        Assert.Equal(Vector3.one, appear.localScale);
     }
 
     [Fact]

@@ -1,14 +1,17 @@
-// Stand-in for LeanTween (tweening library): LeanTween.value / scale / moveLocal / delayedCall and
-// the LTDescr the game chains (setOnComplete and the eases it uses). Tweens advance each engine
+// Stand-in for LeanTween (tweening library): LeanTween.value / scale / moveLocal / delayedCall / cancel
+// and the LTDescr the game chains (setOnComplete and the eases it uses). Tweens advance each engine
 // frame by the virtual frame time (through the hidden plugin runner), starting on the frame after
 // they were made; a tween whose GameObject was destroyed stops silently, with no onComplete.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using PluginStandIns;
 
 /// <summary>One running tween: its settings are chained onto it right after it is made.</summary>
 public class LTDescr
 {
+    static readonly List<LTDescr> running = new List<LTDescr>();
+    readonly PluginJob job;
     readonly GameObject target;
     readonly bool hasTarget;
     readonly float time;
@@ -26,7 +29,15 @@ public class LTDescr
         this.time = time;
         this.begin = begin;
         this.apply = apply;
-        PluginRunner.Schedule(Step);
+        job = PluginRunner.Schedule(Step);
+        running.Add(this);
+    }
+
+    /// <summary>Stops every tween of that object where it is, with no onComplete.</summary>
+    internal static void Cancel(GameObject gameObject)
+    {
+        running.RemoveAll(d => d.job.done);
+        foreach (LTDescr d in running) if (ReferenceEquals(d.target, gameObject)) d.job.Dispose();
     }
 
     /// <summary>One frame: true when the tween has finished or its object is gone.</summary>
@@ -82,6 +93,12 @@ public static class LeanTween
         return new LTDescr(gameObject, time,
             () => from = gameObject.transform.localPosition,
             k => gameObject.transform.localPosition = Vector3.Lerp(from, to, k));
+    }
+
+    /// <summary>Stops the object's tweens.</summary>
+    public static void cancel(GameObject gameObject)
+    {
+        LTDescr.Cancel(gameObject);
     }
 
     /// <summary>Calls the action once delayTime seconds have passed.</summary>
