@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 #if UNITY_EDITOR
@@ -435,6 +436,7 @@ public class BaseResultViewController : PurchaseBase
 
         if (getcoin == 10)
         {
+            label_getCoin.GetComponent<Text>().text = string.Empty + getcoin;
             // 指定時間後に実行
             Observable.Timer(TimeSpan.FromMilliseconds(300f)).Subscribe(x =>
             {
@@ -693,7 +695,7 @@ public class BaseResultViewController : PurchaseBase
 
             string text = string.Format("{0}をクリアしました！\n\n#{1}", stageName + "", "トーキングメモリーズ");
 
-            SocialConnector.SocialConnector.Share(text, "https://app.example/share", appDelegate.screen_shot_path);
+            StartCoroutine(share(text));
         }
 
         
@@ -703,8 +705,18 @@ public class BaseResultViewController : PurchaseBase
 
     void getScreenShot()
     {
-
+        File.Delete(Path.Combine(Application.persistentDataPath, appDelegate.screen_shot_path));
         ScreenCapture.CaptureScreenshot("screenshot.png");
+    }
+
+    /// <summary>
+    /// The screenshot is written at frame end, into the persistent folder: shares it once it is there.
+    /// </summary>
+    IEnumerator share(string text)
+    {
+        string path = Path.Combine(Application.persistentDataPath, appDelegate.screen_shot_path);
+        while (!File.Exists(path)) yield return null;
+        SocialConnector.SocialConnector.Share(text, "https://app.example/share", path);
     }
 
     /// <summary>

@@ -116,6 +116,7 @@ public class FinishViewController: MonoBehaviour
     private void setUseCoinButton()
     {
         btn_coin.SetActive(true);
+        btn_coin.GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
         btn_coin.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
         {
             controller.FinishViewDelegate_Coin();
@@ -126,6 +127,7 @@ public class FinishViewController: MonoBehaviour
     private void setMovieAdButton()
     {
         btn_ad.SetActive(true);
+        btn_ad.GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
         btn_ad.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
         {
             controller.FinishViewDelegate_Ad();
@@ -137,6 +139,7 @@ public class FinishViewController: MonoBehaviour
 
         Debug.Log("kitayo:setGiveUpButton");
         btn_end.SetActive(true);
+        btn_end.GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
         btn_end.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
         {
             Debug.Log("kitayo:FinishViewDelegate_gameOver");
@@ -171,6 +174,7 @@ public class FinishViewController: MonoBehaviour
     {
         text_rogo.GetComponent<UnityEngine.UI.Text>().text = string.Empty;
         btn_end.SetActive(true);
+        btn_end.GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
         btn_end.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
         {
             controller.FinishViewDelegate_gameOver();

@@ -126,6 +126,11 @@ public class FreeTests
         Assert.NotNull(p.Text("Canvas/FreePlayViewController/countdown_image/label_count"));
         p.Run("wait 130"); // the misses were given back: three more end the round again
         Assert.Contains("finish_view/btn_end", p.Run("screen"));
+        p.Run("click btn_coin"); // shown again: one press still continues once
+        p.Run("click continue_button");
+        p.Run("wait 60");
+        Assert.DoesNotContain("finish_view/btn_end", p.Run("screen"));
+        p.Run("wait 72");
         p.Run("click btn_end");
         Assert.Contains("scene: HomeScene", p.Run("wait 2") + p.Run("screen"));
 

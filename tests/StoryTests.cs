@@ -227,6 +227,9 @@ public class StoryTests
         Assert.Equal(new[] { "A0020:0", "A0010:50" }, Stages());
         p.Run("click btn_ad"); p.Run("wait 1");
         Assert.Equal("283", p.Text("Canvas/StageResultViewController/label_getCoin"));
+        string shot = Path.Combine(Play.SaveDir, "screenshot.png"); // the ad button now shares, with the screenshot's file
+        Assert.Contains("| " + shot, p.Run("click btn_ad") + p.Run("click positive_button") + p.Run("wait 1"));
+        Assert.True(File.Exists(shot));
         p.Run("click btn_ok"); p.Run("wait 2");
         Assert.Equal("第2話", p.Text("Canvas/HomeViewController/label_newStoryName"));
         Assert.Equal(3283, Sys().coin);
