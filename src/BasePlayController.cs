@@ -371,11 +371,10 @@ public class BasePlayController : MyMonoBehaviour
     protected void show_judgmentImage(string judgmentID)
     {
 
-        appDelegate.sePlay("se_miss");
-
         String str;
         if (judgmentID == "miss")
         {
+            appDelegate.sePlay("se_miss");
             str = "typing_miss@2x";
             // This flag stays on until clearTyping rebuilds beforeDic. It caps the later bonuses
             // in this set at 30.
@@ -784,7 +783,7 @@ public class BasePlayController : MyMonoBehaviour
             {
                 string t1 = txt.Substring(j, 1);
 
-                if (array[pos + j] == t1)
+                if (pos + j < array.Count && array[pos + j] == t1)
                 {
                     i++;
                 }

@@ -496,9 +496,9 @@ public class StagePlayController : BasePlayController
                 edrole();
                 break;
 
-            // This row uses the same handler as EDROLE.
+            // This row fades the credits out and hides them.
             case "CLREDROLE":
-                edrole();
+                clredrole();
                 break;
 
             case "STTYPING":
@@ -636,7 +636,7 @@ public class StagePlayController : BasePlayController
             // time.
             tapFlg = true;
             scriptLine = scriptLine + 1;
-            StageBean sb = allTextArray[scriptLine];
+            StageBean sb = scriptLine < allTextArray.Count ? allTextArray[scriptLine] : null;
             start();
 
         });
@@ -811,17 +811,17 @@ public class StagePlayController : BasePlayController
         {
 			if (color == "black")
 			{
-				edrole_title_label.GetComponent<Image>().color = new Color(0, 0, 0, value);
-				roleLabel.GetComponent<Image>().color = new Color(0, 0, 0, value);
+				edrole_title_label.GetComponent<Text>().color = new Color(0, 0, 0, value);
+				roleLabel.GetComponent<Text>().color = new Color(0, 0, 0, value);
                 edrole_title_label.GetComponent<Shadow>().effectColor = new Color(1,1, 1, value);
 				roleLabel.GetComponent<Shadow>().effectColor = new Color(1, 1, 1, value);
 			}
 			else
 			{
-				edrole_title_label.GetComponent<Image>().color = new Color(1, 1, 1, value);
-				roleLabel.GetComponent<Image>().color = new Color(1, 1, 1, value);
+				edrole_title_label.GetComponent<Text>().color = new Color(1, 1, 1, value);
+				roleLabel.GetComponent<Text>().color = new Color(1, 1, 1, value);
 				edrole_title_label.GetComponent<Shadow>().effectColor = new Color(0,0, 0, value);
-				roleLabel.GetComponent<Shadow>().effectColor = new Color(8,8, 8, value);
+				roleLabel.GetComponent<Shadow>().effectColor = new Color(0,0, 0, value);
 			}
 
 
@@ -865,6 +865,8 @@ public class StagePlayController : BasePlayController
     {
         CGlistClient client = new CGlistClient();
         client.insertData(value);
+        scriptLine = scriptLine + 1;
+        start();
     }
 
     /// <summary>
@@ -1078,7 +1080,7 @@ public class StagePlayController : BasePlayController
                .RepeatUntilDestroy(this.gameObject)
                .Subscribe(_ =>
                {
-                   if (text_length > name.Length)
+                   if (text_length > message.Length)
                    {
                        if (text_time != null)
                        {
@@ -1242,7 +1244,7 @@ public class StagePlayController : BasePlayController
 	instObj.transform.SetParent(parentObj.transform, false);
     }
 
-	private void Destroy()
+	private void OnDestroy()
 	{
         appDelegate.voice_cache_clear();
 	}

@@ -130,7 +130,7 @@ public class StoryTests
         p.Run("wait 2");
         Assert.False(Obj("start_image").activeSelf);
         Assert.Equal("konnichiha", p.Text("Canvas/StagePlayController/label_question_kana"));
-        p.Run("type konnichiha");
+        Assert.DoesNotContain("se_miss", p.Run("type konnichiha")); // the miss sound is for misses only
         Assert.Equal("310", p.Text(Score));
         p.Run("wait 31"); p.Run("type yoroshikuonegaishimasu");
         Assert.Equal("432", p.Text(Score));
@@ -151,12 +151,24 @@ public class StoryTests
     }
 
     [Fact]
+    public void WholeFieldKeyboardTakesMoreLettersThanTheSentenceHasLeft()
+    {
+        Player p = Play.Home();
+        MyPlayerPrefs.SetInt("KEYBOARD_CONTROLLER", 1);
+        ToTyping(p);
+        p.Run("type konnichi");
+        Assert.DoesNotContain("out of range", p.Run("input text_field hahai")); // an input method commits several at once
+        p.Run("input text_field ha");
+        Assert.Equal("よろしくお願いします", p.Text("Canvas/StagePlayController/label_question"));
+    }
+
+    [Fact]
     public void TimeOutIsAMissAndGameOverContinuesWithAnSpCoin()
     {
         Player p = Play.Home();
         ToTyping(p);
         p.Run("type konnichiha");
-        p.Run("wait 61");
+        Assert.Contains("se_miss", p.Run("wait 61"));
         Assert.Equal("110", p.Text(Score));
         Assert.Equal("なに？聞こえなかったわ", p.Text(Msg));
         for (int i = 0; i < 2; i++) { p.Run(Tap); p.Run("wait 62"); }
@@ -291,11 +303,13 @@ public class StoryTests
         Player p = Play.Home();
         new tmpStageClient(Util.getCharaSystemDB()).insertStage("E0100");
         Start(p);
-        Taps(p, 3);
+        Taps(p, 2);
         string credits = Taps(p, 1) + p.Run("screen");
         Assert.Contains("roleLabel: シナリオ　白鳥理沙ルート", credits);
         Assert.True(new CGlistClient().chkRelease("cg_risa_02"));
-        Assert.Contains("scene: EndingScene", Taps(p, 1) + p.Run("wait 4") + p.Run("screen"));
+        p.Run(Tap); p.Run("wait 1.5");
+        Assert.False(Obj("roleLabel").activeSelf); // CLREDROLE faded the credits out
+        Assert.Contains("scene: EndingScene", p.Run("wait 4") + p.Run("screen"));
         for (int i = 0; i < 4; i++) { p.Run("click positive_button"); p.Run("wait 2"); }
         Assert.Contains("scene: HomeScene", p.Run("wait 3") + p.Run("screen"));
         Assert.True(Obj("btn_talkmode").activeSelf);
