@@ -821,7 +821,7 @@ public class StagePlayController : BasePlayController
 				edrole_title_label.GetComponent<Text>().color = new Color(1, 1, 1, value);
 				roleLabel.GetComponent<Text>().color = new Color(1, 1, 1, value);
 				edrole_title_label.GetComponent<Shadow>().effectColor = new Color(0,0, 0, value);
-				roleLabel.GetComponent<Shadow>().effectColor = new Color(0,0, 0, value);
+				roleLabel.GetComponent<Shadow>().effectColor = new Color(8,8, 8, value);
 			}
 
 
