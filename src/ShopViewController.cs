@@ -374,7 +374,6 @@ public class ShopViewController : PurchaseBase {
         SystemBean sys = sysClient.getAllData();
         sys.spcoin = sys.spcoin + 1;
         sysClient.updateSpCoin(sys.spcoin);
-        viewDidDisappear();//タイマーを止めて残り時間を保存、作り直したセルで再開
         foreach(Transform child in scroll_contents.transform) {
             GameObject.Destroy(child.gameObject);
         }
