@@ -299,9 +299,9 @@ public class BasePlayController : MyMonoBehaviour
      *   3:タイムアタック
      *   4:眉毛貯金
      */ 
-    protected void setPlayingMode(int sender)
+    protected void setPlayingMode(int mode)
     {
-        modeID = sender;
+        modeID = mode;
     }
 
     protected void setHiddenStatusView()
@@ -333,27 +333,27 @@ public class BasePlayController : MyMonoBehaviour
 
     protected void setMissImage(int count)
     {
-        string _text = "typing_hd_m" + count;
-        img_missCount.GetComponent<Image>().sprite = Resources.Load("Images/typing/header/" + _text, typeof(Sprite)) as Sprite;                                          // ミス残り回数の画像を表示
+        string spriteName = "typing_hd_m" + count;
+        img_missCount.GetComponent<Image>().sprite = Resources.Load("Images/typing/header/" + spriteName, typeof(Sprite)) as Sprite;                                          // ミス残り回数の画像を表示
     }
 
     protected void setRankProgress(int nowscore)
     {
         // The fraction of maxScore chosen sets both the bar width and the rank. For example,
         // 450/600 = 0.75 gives rank B, and 1.0 or more gives rank S.
-        float a = (float)nowscore / (float)maxScore;
+        float ratio = (float)nowscore / maxScore;
         Vector2 realView = progress_lankView.GetComponent<RectTransform>().sizeDelta;
         progress_lankView.GetComponent<RectTransform>().sizeDelta =
-            new Vector2(progress_lank_size.x * a, realView.y);
-        if (a >= 1d)
+            new Vector2(progress_lank_size.x * ratio, realView.y);
+        if (ratio >= 1d)
         {
             rank = rankFlg.rank_s;
         }
-        else if (a >= 0.8 && a < 1d)
+        else if (ratio >= 0.8 && ratio < 1d)
         {
             rank = rankFlg.rank_a;
         }
-        else if (a >= 0.6 && a < 0.8)
+        else if (ratio >= 0.6 && ratio < 0.8)
         {
             rank = rankFlg.rank_b;
         }
@@ -371,26 +371,26 @@ public class BasePlayController : MyMonoBehaviour
     protected void show_judgmentImage(string judgmentID)
     {
 
-        String str;
+        String imageName;
         if (judgmentID == "miss")
         {
             appDelegate.sePlay("se_miss");
-            str = "typing_miss@2x";
+            imageName = "typing_miss@2x";
             // This flag stays on until clearTyping rebuilds beforeDic. It caps the later bonuses
             // in this set at 30.
             beforeDic["miss"] = "ON";
         }
         else if (judgmentID == "bad")
         {
-            str = "typing_bad@2x";
+            imageName = "typing_bad@2x";
         }
         else if (judgmentID == "good")
         {
-            str = "typing_good@2x";
+            imageName = "typing_good@2x";
         }
         else
         {
-            str = "typing_perfect@2x";
+            imageName = "typing_perfect@2x";
         }
 
         // This records the judgment of each non-final sentence of a set, so a later miss in the
@@ -409,10 +409,10 @@ public class BasePlayController : MyMonoBehaviour
         }
 
         // judgmentID must be one of the four scoreDic keys, or the lookup throws.
-        var score = scoreDic[judgmentID];
-        scoreDic[judgmentID] = score + 1;
+        var count = scoreDic[judgmentID];
+        scoreDic[judgmentID] = count + 1;
         img_effect.GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
-        img_effect.GetComponent<Image>().sprite = Resources.Load("Images/typing/lang/" + str, typeof(Sprite)) as Sprite;                                              // 判定画像を表示
+        img_effect.GetComponent<Image>().sprite = Resources.Load("Images/typing/lang/" + imageName, typeof(Sprite)) as Sprite;                                              // 判定画像を表示
         img_effect.SetActive(true);
         Vector2 pos = (Vector2)img_effect.transform.localPosition;
         // The judgment image fades in while rising 20 units over 0.3 s. It then fades out over 0.2
@@ -442,19 +442,19 @@ public class BasePlayController : MyMonoBehaviour
     {
         // Lengths of 10 or more use time1, 7 to 9 use time2, 5 to 6 use time3, and anything
         // shorter uses time4.
-        int num = 10;
-        int num2 = 7;
-        int num3 = 5;
+        int longMin = 10;
+        int middleMin = 7;
+        int shortMin = 5;
 
-        if (txt.Length >= num)
+        if (txt.Length >= longMin)
         {
             playTime = typingTimeBean.time1;
         }
-        else if (txt.Length >= num2 && txt.Length < num)
+        else if (txt.Length >= middleMin && txt.Length < longMin)
         {
             playTime = typingTimeBean.time2;
         }
-        else if (txt.Length >= num3 && txt.Length < num2)
+        else if (txt.Length >= shortMin && txt.Length < middleMin)
         {
             playTime = typingTimeBean.time3;
         }
@@ -574,21 +574,21 @@ public class BasePlayController : MyMonoBehaviour
             if (nowNo == 2)
             {
                 talk_count += 1;
-                String pre = beforeDic["1"];
-                var score = scoreDic[pre];
+                String firstJudgment = beforeDic["1"];
+                var firstCount = scoreDic[firstJudgment];
                 // The judgment of the first sentence is taken back out of the totals.
-                scoreDic[pre] = score - 1;
+                scoreDic[firstJudgment] = firstCount - 1;
             }
             else
             {
                 // On the third sentence, both earlier sentences are restored to the talk count.
                 talk_count += 2;
-                String pre = beforeDic["1"];
-                var score = scoreDic[pre];
-                scoreDic[pre] = score - 1;
-                String pre2 = beforeDic["2"];
-                var score2 = scoreDic[pre2];
-                scoreDic[pre2] = score2 - 1;
+                String firstJudgment = beforeDic["1"];
+                var firstCount = scoreDic[firstJudgment];
+                scoreDic[firstJudgment] = firstCount - 1;
+                String secondJudgment = beforeDic["2"];
+                var secondCount = scoreDic[secondJudgment];
+                scoreDic[secondJudgment] = secondCount - 1;
             }
 
             // 残りタイプ回数に引かれた文字数を足して更新
@@ -759,10 +759,10 @@ public class BasePlayController : MyMonoBehaviour
     }
 
     /// <summary>
-    /// This matches txt character by character against array starting at pos. txtnumber moves
+    /// This matches txt character by character against questionChars starting at pos. txtnumber moves
     /// forward only when every character matches. The empty string never matches.
     /// </summary>
-    bool check_array(string txt, List<string> array, int pos)
+    bool check_array(string txt, List<string> questionChars, int pos)
     {
         if (txt.Length == 0)
         {
@@ -770,7 +770,7 @@ public class BasePlayController : MyMonoBehaviour
         }
         else if (txt.Length == 1)
         {
-            if (array[pos] == txt)
+            if (questionChars[pos] == txt)
             {
                 txtnumber++;
                 return true;
@@ -778,20 +778,20 @@ public class BasePlayController : MyMonoBehaviour
         }
         else
         {
-            int i = 0;
+            int matched = 0;
             for (int j = 0; j < txt.Length; j++)
             {
-                string t1 = txt.Substring(j, 1);
+                string typedChar = txt.Substring(j, 1);
 
-                if (pos + j < array.Count && array[pos + j] == t1)
+                if (pos + j < questionChars.Count && questionChars[pos + j] == typedChar)
                 {
-                    i++;
+                    matched++;
                 }
             }
 
-            if (i == txt.Length)
+            if (matched == txt.Length)
             {
-                txtnumber = txtnumber + i;
+                txtnumber = txtnumber + matched;
                 return true;
             }
         }
@@ -814,12 +814,12 @@ public class BasePlayController : MyMonoBehaviour
 
         if (check_array(txt, questionArray, txtnumber))
         {
-            string _tmp = label_question_kana.GetComponent<Text>().text;
-            _tmp = _tmp.Replace("<color=red>", "").Replace("</color>", "");
+            string kana = label_question_kana.GetComponent<Text>().text;
+            kana = kana.Replace("<color=red>", "").Replace("</color>", "");
             // Old color tags are stripped first so they don't pile up. Then the first txtnumber
             // characters of the reading are wrapped in red.
-            _tmp = "<color=red>" + _tmp.Substring(0,txtnumber) + "</color>" + ((txtnumber >= _tmp.Length) ? "" : _tmp.Substring(txtnumber));
-            label_question_kana.GetComponent<Text>().text = _tmp;
+            kana = "<color=red>" + kana.Substring(0,txtnumber) + "</color>" + ((txtnumber >= kana.Length) ? "" : kana.Substring(txtnumber));
+            label_question_kana.GetComponent<Text>().text = kana;
 
             okText = string.Format("{0}{1}", okText, txt);
 
@@ -1045,34 +1045,34 @@ public class BasePlayController : MyMonoBehaviour
     {
         appDelegate.bgmStop();
         endFlg = true;
-        bool altFlg = MyPlayerPrefs.GetBool("m_ad_finish",false);
-        int value = 4;
+        bool adFlg = MyPlayerPrefs.GetBool("m_ad_finish",false);
+        int panelCode = 4;
 
         // The coin count is read fresh here, and FinishViewDelegate_Coin spends from this
         // snapshot.
         systemBean = systemClient.getAllData();
 
         // The finish panel codes are: 1 = coin and ad, 2 = coin only, 3 = ad only, 4 = neither.
-        if (systemBean.spcoin >= 1 && altFlg == true)      // スターコインを消費しリトライ&広告視聴
+        if (systemBean.spcoin >= 1 && adFlg == true)      // スターコインを消費しリトライ&広告視聴
         {
-            value = 1;
-        }else if (systemBean.spcoin >= 1 && altFlg == false)  // 広告スキップ&チャレンジ
+            panelCode = 1;
+        }else if (systemBean.spcoin >= 1 && adFlg == false)  // 広告スキップ&チャレンジ
         {
-            value = 2;
+            panelCode = 2;
         }
-        else if (systemBean.spcoin < 1 && altFlg == true) // 広告視聴
+        else if (systemBean.spcoin < 1 && adFlg == true) // 広告視聴
         {
-            value = 3;
+            panelCode = 3;
         }
 
         // Modes 3 and 4 always use panel 4, whatever the coins or ad setting.
         if (modeID == 3 || modeID == 4)           // タイムアタック用画面
         {
-            value = 4;
+            panelCode = 4;
         }
 
         FinishViewController controller = finish_view.GetComponent<FinishViewController>();
-        controller.init(this, value);
+        controller.init(this, panelCode);
         Observable.Timer(System.TimeSpan.FromMilliseconds(1000)).Subscribe(_ =>
         {
             controller.showGameOver();
