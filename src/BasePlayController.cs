@@ -612,7 +612,7 @@ public class BasePlayController : MyMonoBehaviour
             resignFirstResponder();
 
             // Mode 4 shows the time-up panel instead of game over.
-            if (modeID == 4)
+            if (modeID == (int)modeId.timeattack)
             {
                 timeGameOver();
                 return;
@@ -626,7 +626,7 @@ public class BasePlayController : MyMonoBehaviour
             view_input.SetActive(false);
             resignFirstResponder();
             // モードで場合分け
-            if (modeID == 1)
+            if (modeID == (int)modeId.stage)
             {
                 typingMiss();
             }
@@ -1066,7 +1066,7 @@ public class BasePlayController : MyMonoBehaviour
         }
 
         // Modes 3 and 4 always use panel 4, whatever the coins or ad setting.
-        if (modeID == 3 || modeID == 4)           // タイムアタック用画面
+        if (modeID == (int)modeId.talk || modeID == (int)modeId.timeattack)           // タイムアタック用画面
         {
             panelCode = 4;
         }
