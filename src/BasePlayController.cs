@@ -414,14 +414,14 @@ public class BasePlayController : MyMonoBehaviour
         img_effect.GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
         img_effect.GetComponent<Image>().sprite = Resources.Load("Images/typing/lang/" + imageName, typeof(Sprite)) as Sprite;                                              // 判定画像を表示
         img_effect.SetActive(true);
-        Vector2 pos = (Vector2)img_effect.transform.localPosition;
+        Vector2 pos = img_effect.transform.localPosition;
         // The judgment image fades in while rising 20 units over 0.3 s. It then fades out over 0.2
         // s, and its position is put back when done.
         LeanTween.value(this.gameObject, (float value) => {
             img_effect.GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, value);
             img_effect.transform.localPosition = new Vector3(pos.x,pos.y - (1.0f-value) * 20.0f);
         }, 0.0f, 1.0f, 0.3f).setEaseInOutQuart().setOnComplete(()=>{
-                pos = (Vector2)img_effect.transform.localPosition;
+                pos = img_effect.transform.localPosition;
                 LeanTween.value(this.gameObject, (float value) => {
                     img_effect.GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f - value);
                     img_effect.transform.localPosition = new Vector3(pos.x,pos.y - (1.0f-value) * 20.0f + 20.0f);
