@@ -189,8 +189,8 @@ public class StagePlayController : BasePlayController
 		}
         tapFlg = false;
 		GameObject parentObj = GameObject.Find("Canvas");
-        GameObject child = (GameObject)Resources.Load("Prefabs/PauseView");
-        GameObject instObj = Instantiate(child) as GameObject;
+        GameObject prefab = (GameObject)Resources.Load("Prefabs/PauseView");
+        GameObject instObj = Instantiate(prefab);
         instObj.transform.SetParent(parentObj.gameObject.transform, false);
         PauseView pauseView = instObj.GetComponent<PauseView>();
         pauseView.SkipButton.onClick.AddListener(() =>
@@ -285,7 +285,7 @@ public class StagePlayController : BasePlayController
                         {"sub1", colValues[4]},
                         {"sub2", colValues[5]},
                         {"sub3", colValues[6]},
-                    } as Dictionary<string, string>;
+                    };
 
                     csvDatas.Add(data);
 
@@ -636,7 +636,6 @@ public class StagePlayController : BasePlayController
             // time.
             tapFlg = true;
             scriptLine = scriptLine + 1;
-            StageBean sb = scriptLine < allTextArray.Count ? allTextArray[scriptLine] : null;
             start();
 
         });
@@ -1238,8 +1237,8 @@ public class StagePlayController : BasePlayController
 
     private void debug()
     {
-        GameObject child = Resources.Load("Prefabs/StageResultView") as GameObject;
-	GameObject instObj = Instantiate(child) as GameObject;
+        GameObject prefab = Resources.Load("Prefabs/StageResultView") as GameObject;
+	GameObject instObj = Instantiate(prefab);
 	GameObject parentObj = GameObject.Find("Canvas");
 	instObj.transform.SetParent(parentObj.transform, false);
     }
