@@ -225,7 +225,7 @@ public class BaseResultViewController : PurchaseBase
         label_badCount.GetComponent<Text>().color = new Color(0, 0, 0, 0);
         label_missCount.GetComponent<Text>().color = new Color(0, 0, 0, 0);
 
-        getcoin = (int)(score / 7);
+        getcoin = score / Model.ADD_COINPERCENT;
         if (getcoin <= 0) { getcoin = 10; }
         label_getCoin.GetComponent<Text>().text = "0";
 
@@ -370,7 +370,7 @@ public class BaseResultViewController : PurchaseBase
             return;
         }
 
-        int speed =(int) (score / SHOWLABEL_SPEED);
+        int speed = score / SHOWLABEL_SPEED;
         if(speed == 0) { speed = 10; }
 
         int j = 0;
@@ -445,7 +445,7 @@ public class BaseResultViewController : PurchaseBase
             return;
         }
 
-        int speed = (int)(getcoin / SHOWLABEL_SPEED);
+        int speed = getcoin / SHOWLABEL_SPEED;
         if (speed == 0) { speed = 10; }
 
         int j = 0;
@@ -796,7 +796,7 @@ public class BaseResultViewController : PurchaseBase
         Debug.Log("動画広告の再生が完了した");
         // Will be called when the ad completes playing
 
-        getcoin += 150;
+        getcoin += Model.ADD_ADCOIN;
         label_getCoin.GetComponent<Text>().text = string.Empty + getcoin;
 
 

@@ -13,16 +13,16 @@ public class StageResultViewController : BaseResultViewController {
 				baseStageButtonView ();
 				appDelegate.setup_purchase();
 
-				rankScore = 1;
+				rankScore = Model.RANKPOINT_C;
 				switch (rank) {
 				case 1:
-					rankScore = 10;
+					rankScore = Model.RANKPOINT_B;
 					break;
 				case 2:
-					rankScore = 30;
+					rankScore = Model.RANKPOINT_A;
 					break;
 				case 3:
-					rankScore = 50;
+					rankScore = Model.RANKPOINT_S;
 					break;
 				default:
 					break;
@@ -43,7 +43,7 @@ public class StageResultViewController : BaseResultViewController {
 						score = 1;
 				}
 				tmpStageClient.updateStage (stageID, rankScore);
-				sysStageClient.insertStageData (1, stageID, score, rankScore);
+				sysStageClient.insertStageData (Model.CATEGORY_STAGE, stageID, score, rankScore);
 
 		}
 
