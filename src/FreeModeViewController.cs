@@ -367,7 +367,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             }
             else if (bean.category == 3)
             {
-                appDelegate.modeID = 4;
+                appDelegate.modeID = Model.PLAYINGMODE_TIME;
                 appDelegate.freeBean = bean;
                 GeneralAlertView.show_alert2("このステージをプレイしますか？").action_ok_click = (Dictionary<String, object> obj) => {
                     game_start(alertTAG_PLAYING);
@@ -455,7 +455,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             appDelegate.freeBean = bean;
             // In this branch modeID is 2 for free stages and 3 for everything else, including
             // talk. game_start downloads voice files only when modeID is 3.
-            appDelegate.modeID = showCategory == listShow.show_detail_free ? 2 : 3;
+            appDelegate.modeID = showCategory == listShow.show_detail_free ? Model.PLAYINGMODE_FREE : Model.PLAYINGMODE_TALK;
             GeneralAlertView.show_alert2("このステージをプレイしますか？").action_ok_click = (Dictionary<String, object> obj) => {
                 game_start(alertTAG_PLAYING);
             };
@@ -817,7 +817,7 @@ public class FreeModeViewController : MyMonoBehaviour {
 
 			Util.stopBGM();
 
-			if(appDelegate.modeID == 3) {
+			if(appDelegate.modeID == Model.PLAYINGMODE_TALK) {
 
 				FreeStageClient client = new FreeStageClient(Util.getCharaResourceDB());
 
@@ -838,7 +838,7 @@ public class FreeModeViewController : MyMonoBehaviour {
 
                     String url = String.Format("{0}{1}{2}/{3}.mp3", HTML, "talk_download/", Util.getCharaPath(), bean.voicePath);
 
-                    var view = DownloadView.initWithUrl(url, dir, 2);
+                    var view = DownloadView.initWithUrl(url, dir, Model.DLTYPE_FILE);
                     // The download view is created before the reachability check. When offline,
                     // the method returns without calling show and the scene is not loaded.
                     if (!Util.canReachability())

@@ -32,17 +32,17 @@ public class FreePlayViewController : BasePlayController
 
        // modeID selects the database, the playing mode and the question source. Mode 2 and the
        // fallback both read free.sqlite and use the level's miss count.
-       if(appDelegate.modeID == 2)
+       if(appDelegate.modeID == Model.PLAYINGMODE_FREE)
         {
             stageClient = new FreeStageClient("free.sqlite");
-            setPlayingMode(2);
+            setPlayingMode(Model.PLAYINGMODE_FREE);
             quizArray = stageClient.getFreeData(appDelegate.freeBean.tbName,appDelegate.freeBean.questCnt);
             miss_count = appDelegate.freeBean.missCnt;
         }
-        else if(appDelegate.modeID == 3)
+        else if(appDelegate.modeID == Model.PLAYINGMODE_TALK)
         {
             stageClient = new FreeStageClient(Util.getCharaResourceDB());
-            setPlayingMode(3);
+            setPlayingMode(Model.PLAYINGMODE_TALK);
             quizArray = stageClient.getTalkData(appDelegate.freeBean.tbName,appDelegate.questionNo);
             // A talk round always allows exactly one miss, whatever the level setting is.
             miss_count = 1;
@@ -54,7 +54,7 @@ public class FreePlayViewController : BasePlayController
         else
         {
             stageClient = new FreeStageClient("free.sqlite");
-            setPlayingMode(4);
+            setPlayingMode(Model.PLAYINGMODE_TIME);
             quizArray = stageClient.getFreeData(appDelegate.freeBean.tbName,appDelegate.freeBean.questCnt);
             miss_count = appDelegate.freeBean.missCnt;
         }
@@ -247,7 +247,7 @@ public class FreePlayViewController : BasePlayController
         Debug.Log("FinishViewDelegate_Dismiss");
         // Talk rounds save progress and show a popup before returning home. Other modes hand their
         // results to FreeResultScene.
-        if(appDelegate.modeID == 3)
+        if(appDelegate.modeID == Model.PLAYINGMODE_TALK)
         {
             saveStage();
             GameObject canvas = GameObject.Find("Canvas");
@@ -272,7 +272,7 @@ public class FreePlayViewController : BasePlayController
             string title = string.Empty;
 
             // Only modeID 2 names a difficulty. A categoryNo outside 1–4 leaves the title empty.
-            if(appDelegate.modeID == 2)
+            if(appDelegate.modeID == Model.PLAYINGMODE_FREE)
             {
                 switch (appDelegate.freeBean.categoryNo)
                 {

@@ -18,7 +18,7 @@ public class FreeResultViewController : BaseResultViewController
     {
         base.viewDidLoad();
 
-        if(appDelegate.modeID == 2)
+        if(appDelegate.modeID == Model.PLAYINGMODE_FREE)
         {
             baseFreeButtonView();
 
