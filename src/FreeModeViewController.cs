@@ -136,7 +136,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             if (showCategory == listShow.show_nomal)
             {
                 GameObject prefab = Resources.Load("Prefabs/SelectCell") as GameObject;
-                GameObject inst = Instantiate(prefab) as GameObject;
+                GameObject inst = Instantiate(prefab);
 
                 SelectCell cell = inst.GetComponent<SelectCell>();
                 cell.index = i;
@@ -170,7 +170,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             else if (showCategory == listShow.show_detail_freesel)
             {
                 GameObject prefab = Resources.Load("Prefabs/SelectCell3") as GameObject;
-                GameObject inst = Instantiate(prefab) as GameObject;
+                GameObject inst = Instantiate(prefab);
 
                 SelectCell3 cell = inst.GetComponent<SelectCell3>();
                 cell.index = i;
@@ -198,7 +198,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             else if (showCategory == listShow.show_detail_talk)
             {
                 GameObject prefab = Resources.Load("Prefabs/SelectCell3") as GameObject;
-                GameObject inst = Instantiate(prefab) as GameObject;
+                GameObject inst = Instantiate(prefab);
 
                 SelectCell3 cell = inst.GetComponent<SelectCell3>();
                 cell.index = i;
@@ -238,7 +238,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             {
 
                 GameObject prefab = Resources.Load("Prefabs/SelectCell2") as GameObject;
-                GameObject inst = Instantiate(prefab) as GameObject;
+                GameObject inst = Instantiate(prefab);
 
                 SelectCell2 cell = inst.GetComponent<SelectCell2>();
                 cell.index = i;

@@ -202,8 +202,7 @@ public class FreePlayViewController : BasePlayController
         // follows after 700 ms, and waitingCount goes back to 3 for the next countdown.
         countdown_image.GetComponent<AnimeCountDown>().set_init(waitingCount, () =>
         {
-            string familyName = "freeplayBGM";
-            bgmPlay(familyName);
+            bgmPlay("freeplayBGM");
             setPauseButton();
 
             Observable.Timer(System.TimeSpan.FromMilliseconds(700)).Subscribe(time =>
