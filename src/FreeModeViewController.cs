@@ -430,20 +430,20 @@ public class FreeModeViewController : MyMonoBehaviour {
             }
         }
         else {
-            List<MSTfreeBean> listArray2 = new List<MSTfreeBean>();
+            List<MSTfreeBean> categoryBeans = new List<MSTfreeBean>();
             MSTfreeBean bean;
 
             if (showCategory == listShow.show_detail_talk)
             {
                 FreeStageBean freeStageBean = (FreeStageBean)listArray[index];
 
-                listArray2 = freeClient.getData2(Util.getCharaID(), freeStageBean.categoryNo);
+                categoryBeans = freeClient.getData2(Util.getCharaID(), freeStageBean.categoryNo);
 
                 // questionNo is 1-based, so row index 0 maps to question 1. game_start uses it to
                 // pick the talk line.
                 appDelegate.questionNo = index + 1;
 
-                bean = firstObject<MSTfreeBean>(listArray2);
+                bean = firstObject<MSTfreeBean>(categoryBeans);
             } else {
                 bean = (MSTfreeBean)listArray[index];
             }
@@ -570,8 +570,8 @@ public class FreeModeViewController : MyMonoBehaviour {
         {
             while (enumerator.MoveNext())
             {
-                Transform transform = (Transform)enumerator.Current;
-                Destroy(transform.gameObject);
+                Transform child = (Transform)enumerator.Current;
+                Destroy(child.gameObject);
             }
         }
         finally
@@ -607,8 +607,8 @@ public class FreeModeViewController : MyMonoBehaviour {
         {
             while (enumerator.MoveNext())
             {
-                Transform transform = (Transform)enumerator.Current;
-                Destroy(transform.gameObject);
+                Transform child = (Transform)enumerator.Current;
+                Destroy(child.gameObject);
             }
         }
         finally
@@ -645,8 +645,8 @@ public class FreeModeViewController : MyMonoBehaviour {
         {
             while (enumerator.MoveNext())
             {
-                Transform transform = (Transform)enumerator.Current;
-                Destroy(transform.gameObject);
+                Transform child = (Transform)enumerator.Current;
+                Destroy(child.gameObject);
             }
         }
         finally
@@ -691,8 +691,8 @@ public class FreeModeViewController : MyMonoBehaviour {
             {
                 while (enumerator.MoveNext())
                 {
-                    Transform transform = (Transform)enumerator.Current;
-                    Destroy(transform.gameObject);
+                    Transform child = (Transform)enumerator.Current;
+                    Destroy(child.gameObject);
                 }
             }
             finally
@@ -727,8 +727,8 @@ public class FreeModeViewController : MyMonoBehaviour {
             {
                 while (enumerator.MoveNext())
                 {
-                    Transform transform = (Transform)enumerator.Current;
-                    Destroy(transform.gameObject);
+                    Transform child = (Transform)enumerator.Current;
+                    Destroy(child.gameObject);
                 }
             }
             finally
@@ -760,8 +760,8 @@ public class FreeModeViewController : MyMonoBehaviour {
             {
                 while (enumerator.MoveNext())
                 {
-                    Transform transform = (Transform)enumerator.Current;
-                    Destroy(transform.gameObject);
+                    Transform child = (Transform)enumerator.Current;
+                    Destroy(child.gameObject);
                 }
             }
             finally
@@ -834,9 +834,9 @@ public class FreeModeViewController : MyMonoBehaviour {
                 if (!File.Exists(path))
                 {
 
-                    String HTML = Model.DEBUG_FLG ? "http://dev.voicehost.example/app/" : "https://app.voicehost.example/app/";
+                    String baseUrl = Model.DEBUG_FLG ? "http://dev.voicehost.example/app/" : "https://app.voicehost.example/app/";
 
-                    String url = String.Format("{0}{1}{2}/{3}.mp3", HTML, "talk_download/", Util.getCharaPath(), bean.voicePath);
+                    String url = String.Format("{0}{1}{2}/{3}.mp3", baseUrl, "talk_download/", Util.getCharaPath(), bean.voicePath);
 
                     var view = DownloadView.initWithUrl(url, dir, Model.DLTYPE_FILE);
                     // The download view is created before the reachability check. When offline,
