@@ -136,7 +136,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             if (showCategory == listShow.show_nomal)
             {
                 GameObject prefab = Resources.Load("Prefabs/SelectCell") as GameObject;
-                GameObject inst = Instantiate(prefab) as GameObject;
+                GameObject inst = Instantiate(prefab);
 
                 SelectCell cell = inst.GetComponent<SelectCell>();
                 cell.index = i;
@@ -170,7 +170,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             else if (showCategory == listShow.show_detail_freesel)
             {
                 GameObject prefab = Resources.Load("Prefabs/SelectCell3") as GameObject;
-                GameObject inst = Instantiate(prefab) as GameObject;
+                GameObject inst = Instantiate(prefab);
 
                 SelectCell3 cell = inst.GetComponent<SelectCell3>();
                 cell.index = i;
@@ -198,7 +198,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             else if (showCategory == listShow.show_detail_talk)
             {
                 GameObject prefab = Resources.Load("Prefabs/SelectCell3") as GameObject;
-                GameObject inst = Instantiate(prefab) as GameObject;
+                GameObject inst = Instantiate(prefab);
 
                 SelectCell3 cell = inst.GetComponent<SelectCell3>();
                 cell.index = i;
@@ -238,7 +238,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             {
 
                 GameObject prefab = Resources.Load("Prefabs/SelectCell2") as GameObject;
-                GameObject inst = Instantiate(prefab) as GameObject;
+                GameObject inst = Instantiate(prefab);
 
                 SelectCell2 cell = inst.GetComponent<SelectCell2>();
                 cell.index = i;
@@ -367,7 +367,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             }
             else if (bean.category == 3)
             {
-                appDelegate.modeID = 4;
+                appDelegate.modeID = Model.PLAYINGMODE_TIME;
                 appDelegate.freeBean = bean;
                 GeneralAlertView.show_alert2("このステージをプレイしますか？").action_ok_click = (Dictionary<String, object> obj) => {
                     game_start(alertTAG_PLAYING);
@@ -430,20 +430,20 @@ public class FreeModeViewController : MyMonoBehaviour {
             }
         }
         else {
-            List<MSTfreeBean> listArray2 = new List<MSTfreeBean>();
+            List<MSTfreeBean> categoryBeans = new List<MSTfreeBean>();
             MSTfreeBean bean;
 
             if (showCategory == listShow.show_detail_talk)
             {
                 FreeStageBean freeStageBean = (FreeStageBean)listArray[index];
 
-                listArray2 = freeClient.getData2(Util.getCharaID(), freeStageBean.categoryNo);
+                categoryBeans = freeClient.getData2(Util.getCharaID(), freeStageBean.categoryNo);
 
                 // questionNo is 1-based, so row index 0 maps to question 1. game_start uses it to
                 // pick the talk line.
                 appDelegate.questionNo = index + 1;
 
-                bean = firstObject<MSTfreeBean>(listArray2);
+                bean = firstObject<MSTfreeBean>(categoryBeans);
             } else {
                 bean = (MSTfreeBean)listArray[index];
             }
@@ -455,7 +455,7 @@ public class FreeModeViewController : MyMonoBehaviour {
             appDelegate.freeBean = bean;
             // In this branch modeID is 2 for free stages and 3 for everything else, including
             // talk. game_start downloads voice files only when modeID is 3.
-            appDelegate.modeID = showCategory == listShow.show_detail_free ? 2 : 3;
+            appDelegate.modeID = showCategory == listShow.show_detail_free ? Model.PLAYINGMODE_FREE : Model.PLAYINGMODE_TALK;
             GeneralAlertView.show_alert2("このステージをプレイしますか？").action_ok_click = (Dictionary<String, object> obj) => {
                 game_start(alertTAG_PLAYING);
             };
@@ -570,8 +570,8 @@ public class FreeModeViewController : MyMonoBehaviour {
         {
             while (enumerator.MoveNext())
             {
-                Transform transform = (Transform)enumerator.Current;
-                Destroy(transform.gameObject);
+                Transform child = (Transform)enumerator.Current;
+                Destroy(child.gameObject);
             }
         }
         finally
@@ -607,8 +607,8 @@ public class FreeModeViewController : MyMonoBehaviour {
         {
             while (enumerator.MoveNext())
             {
-                Transform transform = (Transform)enumerator.Current;
-                Destroy(transform.gameObject);
+                Transform child = (Transform)enumerator.Current;
+                Destroy(child.gameObject);
             }
         }
         finally
@@ -645,8 +645,8 @@ public class FreeModeViewController : MyMonoBehaviour {
         {
             while (enumerator.MoveNext())
             {
-                Transform transform = (Transform)enumerator.Current;
-                Destroy(transform.gameObject);
+                Transform child = (Transform)enumerator.Current;
+                Destroy(child.gameObject);
             }
         }
         finally
@@ -691,8 +691,8 @@ public class FreeModeViewController : MyMonoBehaviour {
             {
                 while (enumerator.MoveNext())
                 {
-                    Transform transform = (Transform)enumerator.Current;
-                    Destroy(transform.gameObject);
+                    Transform child = (Transform)enumerator.Current;
+                    Destroy(child.gameObject);
                 }
             }
             finally
@@ -727,8 +727,8 @@ public class FreeModeViewController : MyMonoBehaviour {
             {
                 while (enumerator.MoveNext())
                 {
-                    Transform transform = (Transform)enumerator.Current;
-                    Destroy(transform.gameObject);
+                    Transform child = (Transform)enumerator.Current;
+                    Destroy(child.gameObject);
                 }
             }
             finally
@@ -760,8 +760,8 @@ public class FreeModeViewController : MyMonoBehaviour {
             {
                 while (enumerator.MoveNext())
                 {
-                    Transform transform = (Transform)enumerator.Current;
-                    Destroy(transform.gameObject);
+                    Transform child = (Transform)enumerator.Current;
+                    Destroy(child.gameObject);
                 }
             }
             finally
@@ -817,7 +817,7 @@ public class FreeModeViewController : MyMonoBehaviour {
 
 			Util.stopBGM();
 
-			if(appDelegate.modeID == 3) {
+			if(appDelegate.modeID == Model.PLAYINGMODE_TALK) {
 
 				FreeStageClient client = new FreeStageClient(Util.getCharaResourceDB());
 
@@ -834,11 +834,11 @@ public class FreeModeViewController : MyMonoBehaviour {
                 if (!File.Exists(path))
                 {
 
-                    String HTML = Model.DEBUG_FLG ? "http://dev.voicehost.example/app/" : "https://app.voicehost.example/app/";
+                    String baseUrl = Model.DEBUG_FLG ? "http://dev.voicehost.example/app/" : "https://app.voicehost.example/app/";
 
-                    String url = String.Format("{0}{1}{2}/{3}.mp3", HTML, "talk_download/", Util.getCharaPath(), bean.voicePath);
+                    String url = String.Format("{0}{1}{2}/{3}.mp3", baseUrl, "talk_download/", Util.getCharaPath(), bean.voicePath);
 
-                    var view = DownloadView.initWithUrl(url, dir, 2);
+                    var view = DownloadView.initWithUrl(url, dir, Model.DLTYPE_FILE);
                     // The download view is created before the reachability check. When offline,
                     // the method returns without calling show and the scene is not loaded.
                     if (!Util.canReachability())
