@@ -4,7 +4,7 @@ using System.IO;
 using System.Collections.Generic;
 
 /// <summary>
-/// Developer menu: builds one Cell per row and dispatches taps by row index, so ary1 order must
+/// Developer menu: builds one Cell per row and dispatches taps by row index, so menuTitles order must
 /// match the switch in didSelectRowAtIndexPath.
 /// </summary>
 public class DebugViewController : MonoBehaviour, DownloadViewListener {
@@ -18,7 +18,7 @@ public class DebugViewController : MonoBehaviour, DownloadViewListener {
     AppDelegate appDelegate;
 
     // セクション1のメニュー項目
-    List<string> ary1 = new List<string>() {
+    List<string> menuTitles = new List<string>() {
         "シナリオをリセットする",
         "コイン+10000",
         "SPコイン+10",
@@ -64,7 +64,7 @@ public class DebugViewController : MonoBehaviour, DownloadViewListener {
                 return 1;
 
             case 1:
-                return ary1.Count;
+                return menuTitles.Count;
 
             default:
                 return 0;
@@ -75,11 +75,11 @@ public class DebugViewController : MonoBehaviour, DownloadViewListener {
      * セクションNo、indexから1つのセルを呼び出し、セルの情報を更新する
      */
     void cellForRowAtIndexPath(int sec, int idx) {
-        // Loaded again for every row; the path must exist under Resources or obj is null.
-        GameObject obj = Resources.Load("Prefabs/Cell") as GameObject;
+        // Loaded again for every row; the path must exist under Resources or prefab is null.
+        GameObject prefab = Resources.Load("Prefabs/Cell") as GameObject;
 
-        var objx = Instantiate (obj) as GameObject;
-        Cell cell = objx.GetComponent<Cell>();
+        var cellObj = Instantiate (prefab);
+        Cell cell = cellObj.GetComponent<Cell>();
         cell.index = idx;
         cell.section = sec;
 
@@ -92,8 +92,8 @@ public class DebugViewController : MonoBehaviour, DownloadViewListener {
                 cell.title.GetComponent<Text>().text = "次画面へ";   
                 break;
             case 1:
-                cell.title.GetComponent<Text>().text = ary1[idx];   
-                // Row 7 is the empty string in ary1; its label is replaced with the mode that will
+                cell.title.GetComponent<Text>().text = menuTitles[idx];   
+                // Row 7 is the empty string in menuTitles; its label is replaced with the mode that will
                 // be switched to.
                 if (idx == 7) {
                     if (Model.DEBUG_FLG == true) {
@@ -108,7 +108,7 @@ public class DebugViewController : MonoBehaviour, DownloadViewListener {
 
         // Passing false keeps the prefab's local layout instead of keeping its world position
         // under the scroll content.
-        objx.transform.SetParent(scroll_contents.transform, false);
+        cellObj.transform.SetParent(scroll_contents.transform, false);
     }
 
     /* 
@@ -227,20 +227,20 @@ public class DebugViewController : MonoBehaviour, DownloadViewListener {
         appDelegate = GameObject.Find("AppDelegate").GetComponent<AppDelegate>();
         appDelegate.stageBean = bean;
         // modeID 1 is set here, the same value passed to DownloadView below.
-        appDelegate.modeID = 1;
+        appDelegate.modeID = Model.PLAYINGMODE_STORY;
 
-        string xdir = Model.STORYDIR+"/"+Util.getCharaPath();
-        string pass = "";
+        string storyDir = Model.STORYDIR+"/"+Util.getCharaPath();
+        string baseUrl = "";
         if (Model.DEBUG_FLG == true) {
-            pass = "http://dev.typing-app.example/lovetyping/";
+            baseUrl = "http://dev.typing-app.example/lovetyping/";
         } else {
-            pass = "https://app.typing-app.example/lovetyping/";
+            baseUrl = "https://app.typing-app.example/lovetyping/";
         }
         // For example, character path c1 and stage A0010 give base +
         // "stage_download/c1/A0010.zip".
-        string url = string.Format ("{0}{1}{2}/{3}.zip" , pass , "stage_download/" , Util.getCharaPath() , bean.stageID);
+        string url = string.Format ("{0}{1}{2}/{3}.zip" , baseUrl , "stage_download/" , Util.getCharaPath() , bean.stageID);
 
-        var vc = DownloadView.initWithUrl (url, xdir , 1);
+        var vc = DownloadView.initWithUrl (url, storyDir , Model.DLTYPE_ZIP);
         vc.listener = this;
 
         // ネット接続できない場合はエラー
@@ -281,7 +281,7 @@ public class DebugViewController : MonoBehaviour, DownloadViewListener {
         for (int i = 0; i < sioriIDlist.Count; i++) {
             // Category 1, with score 99999 and rank 50 for every listed ID, so each one counts as
             // cleared.
-            client.insertStageData(1, sioriIDlist[i], 99999, 50);
+            client.insertStageData(1, sioriIDlist[i], 99999, Model.RANKPOINT_S);
         }
 
         Debug.Log ("kitayo");
