@@ -165,7 +165,7 @@ public class HomeViewController : MyMonoBehaviour {
 		setCharaImage();
 		// Every button is disabled during the tutorial, so taps reach only touchesBegan, which
 		// steps the tutorial page forward.
-		if(MyPlayerPrefs.GetInt("initialFlg") == 1) {
+		if(MyPlayerPrefs.GetInt("initialFlg") == Model.INITIAL_NO1) {
 			//noneスタートの場合、フリーストーリーボタンタップ制御
 			btn_free.GetComponent<Button>().enabled = false;
 			btn_menu.GetComponent<Button>().enabled = false;
@@ -179,7 +179,7 @@ public class HomeViewController : MyMonoBehaviour {
 		}
 		
 		// An information alert is offered only once the tutorial is done, never on top of it.
-		if(MyPlayerPrefs.GetInt("initialFlg") == 5) {
+		if(MyPlayerPrefs.GetInt("initialFlg") == Model.INITIAL_NO5) {
 			showInformationAlert();
 		}
 
@@ -223,7 +223,7 @@ public class HomeViewController : MyMonoBehaviour {
 			Util.playBGM("mainBGM");
 			chgNomalMode();
 		}
-		if(MyPlayerPrefs.GetInt("initialFlg") == 5) {
+		if(MyPlayerPrefs.GetInt("initialFlg") == Model.INITIAL_NO5) {
 			startWaitVoiceTimer();
 		}
 	}
@@ -246,7 +246,7 @@ public class HomeViewController : MyMonoBehaviour {
 			btn_store.GetComponent<Button>().enabled = true;
 			btn_leftChara.GetComponent<Button>().enabled = true;
 			btn_rightChara.GetComponent<Button>().enabled = true;
-			MyPlayerPrefs.SetInt("initialFlg",5);
+			MyPlayerPrefs.SetInt("initialFlg",Model.INITIAL_NO5);
 		} else {
 			tutoView.SetActive(true);
 			// The background button is disabled for 100 ms after each page change, so a fast
@@ -326,7 +326,7 @@ public class HomeViewController : MyMonoBehaviour {
 		// The review voice plays on the fourth tap, after three counted ones, until the review
 		// flag is stored. The ad voice needs the count at 3 or more and a ready ad. Only the
 		// plain-voice branch raises the count.
-		if(tapVoiceCount == 3 && MyPlayerPrefs.GetBool("reviewalert_flg",false) == false) {
+		if(tapVoiceCount == Model.REVIEWALERT_COUNT && MyPlayerPrefs.GetBool("reviewalert_flg",false) == false) {
 			//タップ3回アプリレビュー音声
 			tapVoiceCount = 0;
 			// voicePattern tells audio_completion what to do once this voice ends: 1 shows the
@@ -336,7 +336,7 @@ public class HomeViewController : MyMonoBehaviour {
 			playVoice(voiceName);
 			return;
 
-		} else if(tapVoiceCount >= 3 && instADFlg == true) {
+		} else if(tapVoiceCount >= Model.ADALERT_COUNT && instADFlg == true) {
 			tapVoiceCount = 0;
 			voicePattern = 2;
 			string voiceName = string.Format("{0}_adnet",Util.getCharaPath());
@@ -637,10 +637,10 @@ public class HomeViewController : MyMonoBehaviour {
 	//キャラ設定
 	private void setCharaImage()
 	{
-		string strPath0 = string.Format("{0}/{1}/{2}@2x.png", Model.CHARADIR, Util.getCharaPath(), Util.getCharaBody());
-		appDelegate.get_image(strPath0,img_chara.GetComponent<Image>());
-		strPath0 = string.Format("{0}/{1}/{2}@2x.png", Model.CHARADIR, Util.getCharaPath(), Util.getCharaFace());
-		appDelegate.get_image(strPath0,img_face.GetComponent<Image>());
+		string strPath = string.Format("{0}/{1}/{2}@2x.png", Model.CHARADIR, Util.getCharaPath(), Util.getCharaBody());
+		appDelegate.get_image(strPath,img_chara.GetComponent<Image>());
+		strPath = string.Format("{0}/{1}/{2}@2x.png", Model.CHARADIR, Util.getCharaPath(), Util.getCharaFace());
+		appDelegate.get_image(strPath,img_face.GetComponent<Image>());
 	}
 
 	//キャラ変更時、入れ替わり描写
@@ -670,7 +670,7 @@ public class HomeViewController : MyMonoBehaviour {
 	public void touchesBegan()
 	{
 		// While the tutorial runs, each tap on the background only advances the page.
-		if(MyPlayerPrefs.GetInt("initialFlg") != 5) {
+		if(MyPlayerPrefs.GetInt("initialFlg") != Model.INITIAL_NO5) {
 			tutoNo++;
 			showTutorialView(tutoNo);
 			return;
@@ -683,8 +683,8 @@ public class HomeViewController : MyMonoBehaviour {
 
 		//再生中でなければ表示
 		if(GetComponent<AudioSource>().isPlaying == false) {
-			Vector3 mousePosition2 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			showHeart(mousePosition2);
+			Vector3 tapPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			showHeart(tapPosition);
 			tapVoiceSelect();
 		}
 	}
