@@ -59,8 +59,7 @@ public class ShopViewController : PurchaseBase {
     }
     void viewDidDisappear(){
         if(ad_timer != null){
-            long longtime = DateTime.Now.Ticks;
-            MyPlayerPrefs.SetLong("storeAD",longtime);
+            MyPlayerPrefs.SetLong("storeAD",DateTime.Now.Ticks);
             appDelegate.adrefresh_time = time;
             MyPlayerPrefs.SetInt("refresh_time",appDelegate.adrefresh_time);
             stopTimer();
@@ -69,13 +68,13 @@ public class ShopViewController : PurchaseBase {
     #endregion
     //
     private void set_tableview(){
-        if(showMode == 0){
+        if(showMode == modeCategory.mode_nomal){
             for (int section = 0; section < 3; section++) {
                 for (int index = 0; index < 1; index++) {
                     switch(section){
                         case 0:
                             GameObject cell_prefab0 = Resources.Load("Prefabs/SelectCell") as GameObject;
-                            GameObject cell0 = GameObject.Instantiate(cell_prefab0) as GameObject;
+                            GameObject cell0 = GameObject.Instantiate(cell_prefab0);
                             SelectCell cell_script0 = cell0.GetComponent<SelectCell>();
                             cell_script0.index = index;
                             cell_script0.section = section;
@@ -89,7 +88,7 @@ public class ShopViewController : PurchaseBase {
                             break;
                         case 1:
                             GameObject cell_prefab1 = Resources.Load("Prefabs/ChgCoinCell") as GameObject;
-                            GameObject cell1 = GameObject.Instantiate(cell_prefab1) as GameObject;
+                            GameObject cell1 = GameObject.Instantiate(cell_prefab1);
                             ChgCoinCell cell_script1 = cell1.GetComponent<ChgCoinCell>();
                             cell_script1.index = index;
                             cell_script1.section = section;
@@ -98,9 +97,9 @@ public class ShopViewController : PurchaseBase {
                             if(time == 0){
                                 cell_script1.label_num.GetComponent<Text>().text = "視聴可能";
                             }else{
-                                int sec1 = time % 60;//秒
-                                int minit1 = time / 60 % 60;//分
-                                adTime = string.Format ("{0}:{1:D2}", minit1 , sec1);
+                                int sec = time % 60;//秒
+                                int minit = time / 60 % 60;//分
+                                adTime = string.Format ("{0}:{1:D2}", minit , sec);
                                 cell_script1.label_num.GetComponent<Text>().text = adTime;
                             }
                             cell_script1.action = (int cellSection, int cellIndex) =>
@@ -113,7 +112,7 @@ public class ShopViewController : PurchaseBase {
                             break;
                         case 2:
                             GameObject cell_prefab2 = Resources.Load("Prefabs/ChgCoinCell") as GameObject;
-                            GameObject cell2 = GameObject.Instantiate(cell_prefab2) as GameObject;
+                            GameObject cell2 = GameObject.Instantiate(cell_prefab2);
                             ChgCoinCell cell_script2 = cell2.GetComponent<ChgCoinCell>();
                             cell_script2.index = index;
                             cell_script2.section = section;
@@ -134,7 +133,7 @@ public class ShopViewController : PurchaseBase {
             //購入したいアドオンの数分
             for(int i = 0; i < listArray.Count; i++){
                 GameObject cell_prefab = Resources.Load("Prefabs/ShopCell") as GameObject;
-                GameObject cell = GameObject.Instantiate(cell_prefab) as GameObject;
+                GameObject cell = GameObject.Instantiate(cell_prefab);
                 ShopCell cell_script = cell.GetComponent<ShopCell>();
                 AddonBean ab = listArray[i];
                 cell_script.label_title.GetComponent<Text>().text = ab.name;
@@ -152,7 +151,7 @@ public class ShopViewController : PurchaseBase {
     }
     private void didSelectRowAtIndexPath(int section, int index) {
         Util.pushSE();
-        if(showMode == 0){
+        if(showMode == modeCategory.mode_nomal){
             if(index == 0 && section == 0){
                 viewDidDisappear();//タイマーを止めて背景を保存
                 getAddonData();
@@ -200,7 +199,7 @@ public class ShopViewController : PurchaseBase {
             if(time == 0){//連続性
                 time = 0;
             }else{//useの数だけ足す
-                time = 1800;
+                time = Model.AD_TIME;
                 appDelegate.timeDivid = appDelegate.timeDivid - time;//差をだす（プラスになる　一週回った差）
                 time = time + appDelegate.timeDivid;//一週回ったときは半分
             }
@@ -220,7 +219,7 @@ public class ShopViewController : PurchaseBase {
         }else{
             ad_timer = Observable.Timer(System.TimeSpan.FromMilliseconds(1000))
                 .RepeatUntilDestroy(cell_ad)
-                .Subscribe(time =>
+                .Subscribe(_ =>
                 {
                     updateTime();
                 }
@@ -372,7 +371,7 @@ public class ShopViewController : PurchaseBase {
     }
     void AdsDidCompleteShow () {
         SystemBean sys = sysClient.getAllData();
-        sys.spcoin = sys.spcoin + 1;
+        sys.spcoin = sys.spcoin + Model.STORE_ADSPCOIN;
         sysClient.updateSpCoin(sys.spcoin);
         foreach(Transform child in scroll_contents.transform) {
             GameObject.Destroy(child.gameObject);
@@ -386,7 +385,7 @@ public class ShopViewController : PurchaseBase {
         int sec = 0;//秒
         int minit = 30;//分
         adTime = string.Format ("{0}:{1:D2}", minit , sec);
-        time = 1800;
+        time = Model.AD_TIME;
         startTimer();
     }
 }
