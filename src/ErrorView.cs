@@ -11,8 +11,8 @@ public class ErrorView : MonoBehaviour {
     /// </summary>
     public static ErrorView show(string errorMsg) {
         GameObject parent = GameObject.Find ("Canvas");
-        GameObject load = Resources.Load ("Prefabs/ErrorView")as GameObject;
-        GameObject result = GameObject.Instantiate(load)as GameObject;
+        GameObject prefab = Resources.Load ("Prefabs/ErrorView")as GameObject;
+        GameObject result = GameObject.Instantiate(prefab);
         result.transform.SetParent (parent.gameObject.transform, false);
         ErrorView script = result.GetComponent<ErrorView> ();
         script.message = string.Format ("エラーが発生しました。\nホーム画面に戻ります。\n\n\n【ERROR MESSAGE】\n{0}", errorMsg);

@@ -35,9 +35,9 @@ public class SettingViewController : MonoBehaviour
 
         for (int i = 0; i < titleArray.Count; i++)
         {
-            GameObject buttonObj = Resources.Load("Prefabs/MenuSettingCell") as GameObject;
-            GameObject _cell = Instantiate(buttonObj);
-            MenuSettingCell cell = _cell.GetComponent<MenuSettingCell>();
+            GameObject cellPrefab = Resources.Load("Prefabs/MenuSettingCell") as GameObject;
+            GameObject cellObj = Instantiate(cellPrefab);
+            MenuSettingCell cell = cellObj.GetComponent<MenuSettingCell>();
             cell.index = i;
             cell.cell_title.text = titleArray[i];
             cell.cell_desctiption.text = descriptionArray[i];
@@ -83,7 +83,7 @@ public class SettingViewController : MonoBehaviour
                 };
             }
 
-            _cell.transform.SetParent(scroll_contents.transform, false);
+            cellObj.transform.SetParent(scroll_contents.transform, false);
         }
     }
 
