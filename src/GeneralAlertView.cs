@@ -81,16 +81,16 @@ public class GeneralAlertView : MonoBehaviour
             // Only the exact values 50, 30, 10 and 1 map to S, A, B and C. Any other number, such
             // as 40 or 0, shows "--".
             switch (rank) {
-                case 50:
+                case Model.RANKPOINT_S:
                     rankstr = "S";
                     break;
-                case 30:
+                case Model.RANKPOINT_A:
                     rankstr = "A";
                     break;
-                case 10:
+                case Model.RANKPOINT_B:
                     rankstr = "B";
                     break;
-                case 1:
+                case Model.RANKPOINT_C:
                     rankstr = "C";
                     break;
                 default:
