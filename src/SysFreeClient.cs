@@ -66,8 +66,8 @@ public class SysFreeClient : DataBaseClient{
 	}
 
 	public void updateStage(int category, int categoryNo, int stageNo){
-		string text = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = {4} AND {5} = {6} AND {7} = {8}", new object[]{"tb_sysFree", "getFlg", 2, "category", category, "categoryNo", categoryNo, "stageNo", stageNo});
-		this.innerDB.ExecuteNonQuery(text);
+		string sql = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = {4} AND {5} = {6} AND {7} = {8}", new object[]{"tb_sysFree", "getFlg", 2, "category", category, "categoryNo", categoryNo, "stageNo", stageNo});
+		this.innerDB.ExecuteNonQuery(sql);
 	}
 	
 	/// <summary>
@@ -76,54 +76,52 @@ public class SysFreeClient : DataBaseClient{
 	/// exists, nothing is written.
 	/// </summary>
 	public void insertStage(int category, int categoryNo, int stageNo, int getFlg){
-		bool flag = false;
-		bool flag2 = false;
-		bool flag3 = false;
+		bool nextFound = false;
+		bool categoryChanged = false;
+		bool noNextStage = false;
 		MSTfreeClient mSTfreeClient = new MSTfreeClient();
-		while (!flag)
+		while (!nextFound)
 		{
-			bool flag4 = mSTfreeClient.chkNextStage(category, categoryNo, stageNo + 1);
-			if (!flag4)
+			if (!mSTfreeClient.chkNextStage(category, categoryNo, stageNo + 1))
 			{
-				bool flag5 = mSTfreeClient.chkNextStage(category, categoryNo + 1, 1);
-				if (flag5)
+				if (mSTfreeClient.chkNextStage(category, categoryNo + 1, 1))
 				{
 					categoryNo++;
 					// Setting stageNo to 0 means the next pass of the loop checks stage 1 of the
 					// new category.
 					stageNo = 0;
-					flag2 = true;
+					categoryChanged = true;
 				}
 				else{
-					flag3 = true;
+					noNextStage = true;
 					break;
 				}
 			}
 			else{
 				stageNo++;
-				flag = true;
+				nextFound = true;
 			}
 		}
-		if (flag3)
+		if (noNextStage)
 		{
 			return;
 		}
 		if (!this.chkGetFlg3(category, categoryNo, stageNo)){
-			string text = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", category, categoryNo, stageNo, getFlg});
-			Debug.Log(text);
-			this.innerDB.ExecuteNonQuery(text);
+			string sql = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", category, categoryNo, stageNo, getFlg});
+			Debug.Log(sql);
+			this.innerDB.ExecuteNonQuery(sql);
 		}
 		else{
 			Debug.Log("すでにある！");
 		}
 		// On a category change, a category 1 header row (stageNo 0, getFlg 2) is also added, and
 		// tmp_nextStage is set to YES.
-		if (flag2)
+		if (categoryChanged)
 		{
 			if (!this.chkGetFlg3(1, categoryNo, 0)){
-				string text2 = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", 1, categoryNo, 0, 2});
-				Debug.Log(text2);
-				this.innerDB.ExecuteNonQuery(text2);
+				string headerSql = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", 1, categoryNo, 0, 2});
+				Debug.Log(headerSql);
+				this.innerDB.ExecuteNonQuery(headerSql);
 				MyPlayerPrefs.SetBool("tmp_nextStage", true);
 			}else{
 				Debug.Log("すでにある２");
@@ -136,21 +134,21 @@ public class SysFreeClient : DataBaseClient{
 	/// (stageNo 1, getFlg 1) under chara ID + 1. No duplicate check is made.
 	/// </summary>
 	public void insertAddStage(int categoryNo){
-		int num = 0;
-		while (num < 2)
+		int inserted = 0;
+		while (inserted < 2)
 		{
-			if (num == 0)
+			if (inserted == 0)
 			{
-				string text = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", Util.getCharaID(), categoryNo, 0, 2});
-				Debug.Log(text);
-				this.innerDB.ExecuteNonQuery(text);
-				num++;
+				string headerSql = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", Util.getCharaID(), categoryNo, 0, 2});
+				Debug.Log(headerSql);
+				this.innerDB.ExecuteNonQuery(headerSql);
+				inserted++;
 			}
-			else if (num == 1){
-				string text2 = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", Util.getCharaID() + 1, categoryNo, 1, 1});
-				Debug.Log(text2);
-				this.innerDB.ExecuteNonQuery(text2);
-				num++;
+			else if (inserted == 1){
+				string firstStageSql = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", Util.getCharaID() + 1, categoryNo, 1, 1});
+				Debug.Log(firstStageSql);
+				this.innerDB.ExecuteNonQuery(firstStageSql);
+				inserted++;
 			}
 		}
 	}
@@ -172,9 +170,9 @@ public class SysFreeClient : DataBaseClient{
 	}
 
 	public void updateStage2(int category, int categoryNo, int no){
-		string text = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = {4} AND {5} = {6} AND {7} = {8}", new object[]{"tb_sysFree", "getFlg", 2, "category", category, "categoryNo", categoryNo, "stageNo", no});
-		Debug.Log(text);
-		this.innerDB.ExecuteNonQuery(text);
+		string sql = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = {4} AND {5} = {6} AND {7} = {8}", new object[]{"tb_sysFree", "getFlg", 2, "category", category, "categoryNo", categoryNo, "stageNo", no});
+		Debug.Log(sql);
+		this.innerDB.ExecuteNonQuery(sql);
 	}
 
 	/// <summary>
@@ -183,41 +181,39 @@ public class SysFreeClient : DataBaseClient{
 	/// without an existence check, so repeating the call duplicates rows.
 	/// </summary>
 	public void insertStage2(int category, int categoryNo, int no, int getFlg, string tbName){
-		bool flag = false;
-		bool flag2 = false;
-		bool flag3 = false;
+		bool nextFound = false;
+		bool categoryChanged = false;
+		bool noNextStage = false;
 		FreeStageClient freeStageClient = new FreeStageClient(Util.getCharaResourceDB());
-		while (!flag){
-			bool flag4 = freeStageClient.chkNextStage(categoryNo, no + 1, tbName);
-			if (!flag4){
+		while (!nextFound){
+			if (!freeStageClient.chkNextStage(categoryNo, no + 1, tbName)){
 				MSTfreeClient mSTfreeClient = new MSTfreeClient();
-				bool flag5 = mSTfreeClient.chkNextStage(Util.getCharaID(), categoryNo + 1, 0);
-				if (flag5)
+				if (mSTfreeClient.chkNextStage(Util.getCharaID(), categoryNo + 1, 0))
 				{
 					categoryNo++;
 					no = 0;
-					flag2 = true;
+					categoryChanged = true;
 				}else{
-					flag3 = true;
+					noNextStage = true;
 					break;
 				}
 			}else{
 				no++;
-				flag = true;
+				nextFound = true;
 			}
 		}
-		if (flag3)
+		if (noNextStage)
 		{
 			return;
 		}
-		string text = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", category, categoryNo, no, getFlg});
-		Debug.Log(text);
-		this.innerDB.ExecuteNonQuery(text);
-		if (flag2)
+		string sql = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", category, categoryNo, no, getFlg});
+		Debug.Log(sql);
+		this.innerDB.ExecuteNonQuery(sql);
+		if (categoryChanged)
 		{
-			string text2 = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", Util.getCharaID(), categoryNo, 0, 2});
-			Debug.Log(text2);
-			this.innerDB.ExecuteNonQuery(text2);
+			string headerSql = string.Format("INSERT INTO {0} ({1},{2},{3},{4}) VALUES({5},{6},{7},{8}) ", new object[]{"tb_sysFree", "category", "categoryNo", "stageNo", "getFlg", Util.getCharaID(), categoryNo, 0, 2});
+			Debug.Log(headerSql);
+			this.innerDB.ExecuteNonQuery(headerSql);
 		}
 	}
 	
@@ -242,8 +238,8 @@ public class SysFreeClient : DataBaseClient{
 	/// Marks a talk as heard by setting getFlg to 3, and only under category chara ID + 1.
 	/// </summary>
 	public void updTalkData(int categoryNo, int stageNo){
-		string text = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = {4} AND {5} = {6} AND {7} = {8}", new object[]{"tb_sysFree", "getFlg", 3, "category", Util.getCharaID() + 1, "categoryNo", categoryNo, "stageNo", stageNo});
-		Debug.Log(text);
-		this.innerDB.ExecuteNonQuery(text);
+		string sql = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = {4} AND {5} = {6} AND {7} = {8}", new object[]{"tb_sysFree", "getFlg", 3, "category", Util.getCharaID() + 1, "categoryNo", categoryNo, "stageNo", stageNo});
+		Debug.Log(sql);
+		this.innerDB.ExecuteNonQuery(sql);
 	}
 }
