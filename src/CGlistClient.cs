@@ -53,9 +53,9 @@ public class CGlistClient : DataBaseClient{
 	public void insertData(string cgName)
 	{
 		if (!this.chkRelease(cgName)){
-			string text = string.Format("INSERT INTO {0} ({1}) VALUES({2}) ", "tb_cglist", "name", "'" + escapeSql(cgName) + "'");
+			string sql = string.Format("INSERT INTO {0} ({1}) VALUES({2}) ", "tb_cglist", "name", "'" + escapeSql(cgName) + "'");
 			try{
-				this.innerDB.ExecuteNonQuery(text);
+				this.innerDB.ExecuteNonQuery(sql);
 			}catch (SqliteException ex){
 				Debug.Log(ex.Message);
 			}

@@ -45,8 +45,7 @@ public class MSTstageReleaseClient : DataBaseClient{
 	public MSTstageReleaseBean getSelectData(string stageID){
 		string sql = string.Format("SELECT * FROM {0} WHERE {1} = '{2}'", "MSTstageRelease", "stageID", escapeSql(stageID));
 		List<MSTstageReleaseBean> list = this.selectGeneral(sql);
-		MSTstageReleaseBean mSTstageReleaseBean = base.lastObject<MSTstageReleaseBean>(list);
-		return mSTstageReleaseBean;
+		return base.lastObject<MSTstageReleaseBean>(list);
 	}
 
 	private static string escapeSql(string value){

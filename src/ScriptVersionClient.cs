@@ -59,8 +59,7 @@ public class ScriptVersionClient : DataBaseClient{
 	{
 		string sql = string.Format("SELECT * FROM {0} WHERE {1} = '{2}'", "tb_scriptversion", "stageID", escapeSql(stageID));
 		List<ScriptVersionBean> list = this.selectGeneral(sql);
-		ScriptVersionBean scriptVersionBean = base.lastObject<ScriptVersionBean>(list);
-		return scriptVersionBean;
+		return base.lastObject<ScriptVersionBean>(list);
 	}
 
 	/// <summary>
@@ -76,10 +75,10 @@ public class ScriptVersionClient : DataBaseClient{
 				Debug.Log("script update");
 				// The UPDATE has no row limit, so every row for this stageID receives the new
 				// version.
-				string text = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = '{4}'", new object[]{"tb_scriptversion", "version", escapeSql(version), "stageID", escapeSql(stageID)});
+				string updateSql = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = '{4}'", new object[]{"tb_scriptversion", "version", escapeSql(version), "stageID", escapeSql(stageID)});
 				try
 				{
-					this.innerDB.ExecuteNonQuery(text);
+					this.innerDB.ExecuteNonQuery(updateSql);
 				}
 				catch (SqliteException ex)
 				{
@@ -89,12 +88,12 @@ public class ScriptVersionClient : DataBaseClient{
 		}
 		else
 		{
-			string text = string.Format("INSERT INTO {0} ({1},{2}) VALUES('{3}','{4}') ", new object[]{"tb_scriptversion", "stageID", "version", escapeSql(stageID), escapeSql(version)});
-			Debug.Log(text);
+			string insertSql = string.Format("INSERT INTO {0} ({1},{2}) VALUES('{3}','{4}') ", new object[]{"tb_scriptversion", "stageID", "version", escapeSql(stageID), escapeSql(version)});
+			Debug.Log(insertSql);
 			try{
-				this.innerDB.ExecuteNonQuery(text);
-			}catch (SqliteException ex2){
-				Debug.Log(ex2.Message);
+				this.innerDB.ExecuteNonQuery(insertSql);
+			}catch (SqliteException ex){
+				Debug.Log(ex.Message);
 			}
 		}
 	}

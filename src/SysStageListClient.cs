@@ -59,8 +59,7 @@ public class SysStageListClient : DataBaseClient{
 	public SysStageListBean getStageListData(string stageID){
 		string sql = string.Format("SELECT * FROM {0} WHERE {1} = '{2}'", "tb_sysStageList", "stageID", escapeSql(stageID));
 		List<SysStageListBean> list = this.selectGeneral(sql);
-		SysStageListBean sysStageListBean = base.lastObject<SysStageListBean>(list);
-		return sysStageListBean;
+		return base.lastObject<SysStageListBean>(list);
 	}
 
 	/// <summary>
@@ -71,15 +70,15 @@ public class SysStageListClient : DataBaseClient{
 		DateTime now = DateTime.Now;
 		// The date is formatted as text, for example 2000-01-02 03:04:05, so it sorts correctly in
 		// string order.
-		string text = now.ToString("yyyy-MM-dd HH:mm:ss");
+		string createDate = now.ToString("yyyy-MM-dd HH:mm:ss");
 		if (this.chkData(stageID)){
 			string sql = string.Format("SELECT * FROM {0} WHERE {1} = '{2}'", "tb_sysStageList", "stageID", escapeSql(stageID));
 			List<SysStageListBean> list = this.selectGeneral(sql);
 			SysStageListBean sysStageListBean = base.firstObject<SysStageListBean>(list);
 			if (score > sysStageListBean.score){
-				string text2 = string.Format("UPDATE {0} SET {1} = '{2}',{3} = '{4}',{5} = {6} WHERE {7} = '{8}'", new object[]{"tb_sysStageList", "score", score, "createDate", text, "rank", rank, "stageID", escapeSql(stageID)});
+				string scoreSql = string.Format("UPDATE {0} SET {1} = '{2}',{3} = '{4}',{5} = {6} WHERE {7} = '{8}'", new object[]{"tb_sysStageList", "score", score, "createDate", createDate, "rank", rank, "stageID", escapeSql(stageID)});
 				try{
-					this.innerDB.ExecuteNonQuery(text2);
+					this.innerDB.ExecuteNonQuery(scoreSql);
 				}catch (SqliteException ex){
 					Debug.Log(ex.Message);
 				}
@@ -87,21 +86,21 @@ public class SysStageListClient : DataBaseClient{
 			// This uses the rank read before the update. A stored rank of 1 or less is always
 			// overwritten with the new rank, even if the new score is lower.
 			if (sysStageListBean.rank <= 1){
-				string text3 = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = '{4}'", new object[]{"tb_sysStageList", "rank", rank, "stageID", escapeSql(stageID)});
+				string rankSql = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = '{4}'", new object[]{"tb_sysStageList", "rank", rank, "stageID", escapeSql(stageID)});
 				try{
-					this.innerDB.ExecuteNonQuery(text3);
-				}catch (SqliteException ex2){
-					Debug.Log(ex2.Message);
+					this.innerDB.ExecuteNonQuery(rankSql);
+				}catch (SqliteException ex){
+					Debug.Log(ex.Message);
 				}
 			}
 		}
 		else{
-			string text4 = string.Format("INSERT INTO {0} ({1},{2},{3},{4},{5}) VALUES({6},'{7}',{8},'{9}',{10}) ", new object[]{"tb_sysStageList", "category", "stageID", "score", "createDate", "rank", category, escapeSql(stageID), score, text, rank});
+			string insertSql = string.Format("INSERT INTO {0} ({1},{2},{3},{4},{5}) VALUES({6},'{7}',{8},'{9}',{10}) ", new object[]{"tb_sysStageList", "category", "stageID", "score", "createDate", "rank", category, escapeSql(stageID), score, createDate, rank});
 			try{
-				this.innerDB.ExecuteNonQuery(text4);
+				this.innerDB.ExecuteNonQuery(insertSql);
 			}
-			catch (SqliteException ex3){
-				Debug.Log(ex3.Message);
+			catch (SqliteException ex){
+				Debug.Log(ex.Message);
 			}
 		}
 	}
@@ -111,12 +110,11 @@ public class SysStageListClient : DataBaseClient{
 	/// any select, because selectGeneral reads rank.
 	/// </summary>
 	public void addColum_risaRank(){
-		bool flag = base.isFieldExist("tb_sysStageList", "rank");
-		if (!flag)
+		if (!base.isFieldExist("tb_sysStageList", "rank"))
 		{
-			string text = string.Format("ALTER TABLE {0} ADD COLUMN {1} {2}", "tb_sysStageList", "rank", "integer");
-			Debug.Log(text);
-			this.innerDB.ExecuteNonQuery(text);
+			string sql = string.Format("ALTER TABLE {0} ADD COLUMN {1} {2}", "tb_sysStageList", "rank", "integer");
+			Debug.Log(sql);
+			this.innerDB.ExecuteNonQuery(sql);
 		}
 	}
 
@@ -125,9 +123,9 @@ public class SysStageListClient : DataBaseClient{
 	/// </summary>
 	public void deleteData()
 	{
-		string text = string.Format("DELETE FROM {0} ", "tb_sysStageList");
+		string sql = string.Format("DELETE FROM {0} ", "tb_sysStageList");
 		try{
-			this.innerDB.ExecuteNonQuery(text);
+			this.innerDB.ExecuteNonQuery(sql);
 		}
 		catch (SqliteException ex){
 			Debug.Log(ex.Message);

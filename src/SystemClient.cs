@@ -41,8 +41,7 @@ public class SystemClient : DataBaseClient{
 	public SystemBean getAllData(){
 		string sql = string.Format("SELECT * FROM {0}", "tb_system");
 		List<SystemBean> list = this.selectGeneral(sql);
-		SystemBean systemBean = base.firstObject<SystemBean>(list);
-		return systemBean;
+		return base.firstObject<SystemBean>(list);
 	}
 	
 	/// <summary>
@@ -53,18 +52,18 @@ public class SystemClient : DataBaseClient{
 		string sql = string.Format("SELECT * FROM {0}", "tb_system");
 		List<SystemBean> list = this.selectGeneral(sql);
 		SystemBean systemBean = base.firstObject<SystemBean>(list);
-		string text = systemBean.version;
-		text = text.Replace("\r", string.Empty).Replace("\n", string.Empty);
-		return text;
+		string version = systemBean.version;
+		version = version.Replace("\r", string.Empty).Replace("\n", string.Empty);
+		return version;
 	}
 
 	public string getResourceVersion(){
 		string sql = string.Format("SELECT * FROM {0}", "tb_system");
 		List<SystemBean> list = this.selectGeneral(sql);
 		SystemBean systemBean = base.firstObject<SystemBean>(list);
-		string text = systemBean.re_version;
-		text = text.Replace("\r", string.Empty).Replace("\n", string.Empty);
-		return text;
+		string version = systemBean.re_version;
+		version = version.Replace("\r", string.Empty).Replace("\n", string.Empty);
+		return version;
 	}
 
 	/// <summary>
@@ -73,10 +72,10 @@ public class SystemClient : DataBaseClient{
 	/// </summary>
 	public void updateEDFlg()
 	{
-		string text = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", "flg_ed", 1);
-		Debug.Log(text);
+		string sql = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", "flg_ed", 1);
+		Debug.Log(sql);
 		try{
-			this.innerDB.ExecuteNonQuery(text);
+			this.innerDB.ExecuteNonQuery(sql);
 		}
 		catch (SqliteException ex){
 			Debug.Log(ex.Message);
@@ -84,20 +83,20 @@ public class SystemClient : DataBaseClient{
 	}
 
 	public void updateCoin(int coin){
-		string text = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", "coin", coin);
-		Debug.Log(text);
+		string sql = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", "coin", coin);
+		Debug.Log(sql);
 		try{
-			this.innerDB.ExecuteNonQuery(text);
+			this.innerDB.ExecuteNonQuery(sql);
 		}catch (SqliteException ex){
 			Debug.Log(ex.Message);
 		}
 	}
 
 	public void updateSpCoin(int spcoin){
-		string text = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", "spcoin", spcoin);
-		Debug.Log(text);
+		string sql = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", "spcoin", spcoin);
+		Debug.Log(sql);
 		try{
-			this.innerDB.ExecuteNonQuery(text);
+			this.innerDB.ExecuteNonQuery(sql);
 		}
 		catch (SqliteException ex){
 			Debug.Log(ex.Message);
@@ -105,10 +104,10 @@ public class SystemClient : DataBaseClient{
 	}
 
 	public void updateName(string namestr){
-		string text = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", "name", escapeSql(namestr));
-		Debug.Log(text);
+		string sql = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", "name", escapeSql(namestr));
+		Debug.Log(sql);
 		try{
-			this.innerDB.ExecuteNonQuery(text);
+			this.innerDB.ExecuteNonQuery(sql);
 		}
 		catch (SqliteException ex){
 			Debug.Log(ex.Message);
@@ -120,10 +119,10 @@ public class SystemClient : DataBaseClient{
 	/// db_version. Only the value is escaped.
 	/// </summary>
 	public void updateDBver(string version, string column){
-		string text = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", column, escapeSql(version));
-		Debug.Log(text);
+		string sql = string.Format("UPDATE {0} SET {1} = '{2}'", "tb_system", column, escapeSql(version));
+		Debug.Log(sql);
 		try{
-			this.innerDB.ExecuteNonQuery(text);
+			this.innerDB.ExecuteNonQuery(sql);
 		}catch (SqliteException ex){
 			Debug.Log(ex.Message);
 		}
