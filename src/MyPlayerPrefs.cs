@@ -23,11 +23,11 @@ public class MyPlayerPrefs : MonoBehaviour
 
     private static Dictionary<string, string> GetDic(string key)
     {
-        string theString = PlayerPrefs.GetString("my_prefs");
+        string json = PlayerPrefs.GetString("my_prefs");
         Dictionary<string, string> dictionary = null;
-        if (theString != null && !theString.Equals(string.Empty))
+        if (json != null && !json.Equals(string.Empty))
         {
-            Serialization<string, string> dic = JsonUtility.FromJson<Serialization<string, string>>(theString);
+            Serialization<string, string> dic = JsonUtility.FromJson<Serialization<string, string>>(json);
             if (dic != null)
             {
                 dictionary = dic.ToDictionary();
@@ -48,8 +48,8 @@ public class MyPlayerPrefs : MonoBehaviour
         {
             dictionary.Remove(key);
         }
-        string theString = MyPlayerPrefs.Serialize<T>(obj);
-        dictionary.Add(key, string.Empty + theString);
+        string serialized = MyPlayerPrefs.Serialize<T>(obj);
+        dictionary.Add(key, string.Empty + serialized);
         string jsonString = JsonUtility.ToJson(new Serialization<string, string>(dictionary));
         
         PlayerPrefs.SetString("my_prefs", jsonString);
@@ -85,7 +85,7 @@ public class MyPlayerPrefs : MonoBehaviour
         BinaryFormatter binaryFormatter = new BinaryFormatter();
         binaryFormatter.Binder = new ListBinder(typeof(T));
         MemoryStream serializationStream = new MemoryStream(Convert.FromBase64String(str));
-        return (T)((object)binaryFormatter.Deserialize(serializationStream));
+        return (T)binaryFormatter.Deserialize(serializationStream);
     }
 
     /// <summary>
