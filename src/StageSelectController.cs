@@ -68,9 +68,9 @@ public class StageSelectController : MyMonoBehaviour,DownloadViewListener
 				for (int i = 0;i< stageArray.Count;i++) {
 						if(i==0){
 								GameObject prefab = Resources.Load("Prefabs/SelectNewCell") as GameObject;  
-								GameObject suuji = GameObject.Instantiate(prefab) as GameObject; 
+								GameObject cellObject = GameObject.Instantiate(prefab); 
 
-								StageNewCell cell = suuji.GetComponent<StageNewCell>();
+								StageNewCell cell = cellObject.GetComponent<StageNewCell>();
 								cell.index = i;
 								tmpStageBean = stageArray[0];
 								MSTstageBean areaBean = mstClient.getSelectData(tmpStageBean.stageID);
@@ -95,18 +95,18 @@ public class StageSelectController : MyMonoBehaviour,DownloadViewListener
 										ApiGetScriptVersion(areaBean.stageID);
 								}
 
-								suuji.transform.SetParent(scroll_contents.transform,false);
+								cellObject.transform.SetParent(scroll_contents.transform,false);
 						}else{
 								GameObject prefab = Resources.Load("Prefabs/StageReleaseCell") as GameObject;  
-								GameObject suuji = GameObject.Instantiate(prefab) as GameObject; 
-								suuji.transform.SetParent(scroll_contents.transform,false);
+								GameObject cellObject = GameObject.Instantiate(prefab); 
+								cellObject.transform.SetParent(scroll_contents.transform,false);
 
-								StageReleaseCell cell = suuji.GetComponent<StageReleaseCell>();
+								StageReleaseCell cell = cellObject.GetComponent<StageReleaseCell>();
 								cell.index = i;
 								tmpStageBean = stageArray[i];
 								MSTstageBean areaBean = mstClient.getSelectData(tmpStageBean.stageID);
 								cell.set_title(areaBean.descript);
-								suuji.transform.SetParent(scroll_contents.transform,false);
+								cellObject.transform.SetParent(scroll_contents.transform,false);
 
 								cell.action = delegate(int section, int index){
 								
@@ -156,16 +156,16 @@ public class StageSelectController : MyMonoBehaviour,DownloadViewListener
 			
 						string rank = "--";
 						switch (mstBean.rank) {
-						case 50:
+						case Model.RANKPOINT_S:
 								rank = "S";
 								break;
-						case 30:
+						case Model.RANKPOINT_A:
 								rank = "A";
 								break;
-						case 10:
+						case Model.RANKPOINT_B:
 								rank = "B";
 								break;
-						case 1:
+						case Model.RANKPOINT_C:
 								rank = "C";
 								break;	
 						default:
@@ -242,7 +242,7 @@ public class StageSelectController : MyMonoBehaviour,DownloadViewListener
 				tmpStageClient stageClient = new tmpStageClient (Util.getCharaSystemDB());
 				stageClient.insertStage (bean.stageID);
 				appDelegate.stageBean = bean;
-				appDelegate.modeID = 1;
+				appDelegate.modeID = Model.PLAYINGMODE_STORY;
 				appDelegate.skipFlg = skipFlg;
 
 
@@ -284,7 +284,7 @@ public class StageSelectController : MyMonoBehaviour,DownloadViewListener
 						}
 
 						string url = string.Format ("{0}{1}{2}/{3}.zip", baseurl,"stage_download/",Util.getCharaPath(),bean.stageID);
-						DownloadView view = DownloadView.initWithUrl (url, root_dirpath, 1);
+						DownloadView view = DownloadView.initWithUrl (url, root_dirpath, Model.DLTYPE_ZIP);
 						view.listener = this;
 
 						if(!Util.canReachability()){
