@@ -47,7 +47,7 @@ public class StageListViewController : MyMonoBehaviour {
     private void set_tableview(){
         for(int i = 0; i < listArray.Count; i++){
             GameObject cell_prefab = Resources.Load("Prefabs/SelectCell3") as GameObject;
-            GameObject cell = GameObject.Instantiate(cell_prefab) as GameObject;
+            GameObject cell = GameObject.Instantiate(cell_prefab);
             SelectCell3 cell_script = cell.GetComponent<SelectCell3>();
             MSTstageBean bean = listArray[i];
             cell_script.index = i;    
@@ -76,21 +76,17 @@ public class StageListViewController : MyMonoBehaviour {
         }
     }
     private void showAlert(MSTstageBean bean) {
-        Dictionary<string, string> dic;
-        Dictionary<string, string> dic1= new Dictionary<string, string>();
-        dic1.Add("stageID", bean.descript);
-        dic1.Add("score", "" + bean.score);
-        dic1.Add("createDate", bean.createDate);
-        dic1.Add("rank", "" + bean.rank);
-        dic = dic1;
+        Dictionary<string, string> dic= new Dictionary<string, string>();
+        dic.Add("stageID", bean.descript);
+        dic.Add("score", "" + bean.score);
+        dic.Add("createDate", bean.createDate);
+        dic.Add("rank", "" + bean.rank);
         GeneralAlertView.show_stageAlert(dic);
     }
     public void show_help(){
-        Dictionary<string, string> dic;
-        Dictionary<string, string> dic1= new Dictionary<string, string>();
-        dic1.Add("title", help_title);
-        dic1.Add("message", help_message);
-        dic = dic1;
+        Dictionary<string, string> dic= new Dictionary<string, string>();
+        dic.Add("title", help_title);
+        dic.Add("message", help_message);
         GeneralAlertView.show_Helpalert(dic);
     }
     #region helpbutton
