@@ -36,12 +36,12 @@ public class ScenarioChartViewController : MyMonoBehaviour
 
     private void viewDidLoad()
     {
-        MSTstageClient MSTstageclient = new MSTstageClient(Util.getCharaResourceDB());
+        MSTstageClient stageClient = new MSTstageClient(Util.getCharaResourceDB());
 
-        stageAry = MSTstageclient.getStageChartData();
+        stageAry = stageClient.getStageChartData();
        
-        int maxLineX = MSTstageclient.getMaxLineX();
-        int maxLineY = MSTstageclient.getMaxLineY();
+        int maxLineX = stageClient.getMaxLineX();
+        int maxLineY = stageClient.getMaxLineY();
         scroll_contents.GetComponent<RectTransform>().sizeDelta = new Vector2(200 * maxLineX, 200*maxLineY);
 
         for (int i = 0; i < stageAry.Count; i++)
