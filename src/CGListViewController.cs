@@ -83,9 +83,9 @@ public class CGListViewController : MyMonoBehaviour
 
         appDelegate.get_image(bgName, image_background.GetComponent<Image>());
 
-        var models = new MSTCGlistClient();
+        var cgClient = new MSTCGlistClient();
 
-        listArray = models.getAllData(Util.getCharaID());
+        listArray = cgClient.getAllData(Util.getCharaID());
 
         releaseArray = new List<MSTCGlistBean>();
 
@@ -111,9 +111,9 @@ public class CGListViewController : MyMonoBehaviour
         for (int i = 0; i < listArray.Count; i++)
         {
             // The prefab is reloaded on each loop pass; one cell is made per entry, locked or not.
-            GameObject prehub = Resources.Load("Prefabs/CGCell") as GameObject;
+            GameObject prefab = Resources.Load("Prefabs/CGCell") as GameObject;
 
-            GameObject instance = Instantiate(prehub) as GameObject;
+            GameObject instance = Instantiate(prefab);
             CGCell cell = instance.GetComponent<CGCell>();
             // The index is the position in listArray, which didSelectRowAtIndexPath uses to look
             // the entry up again.
@@ -158,9 +158,9 @@ public class CGListViewController : MyMonoBehaviour
 
             // The detail view is parented to the object named "Canvas", so it sits above the list.
             GameObject canvas = GameObject.Find("Canvas");
-            GameObject prehub = Resources.Load("Prefabs/CGDetailView") as GameObject;
+            GameObject prefab = Resources.Load("Prefabs/CGDetailView") as GameObject;
 
-            GameObject instance = Instantiate(prehub) as GameObject;
+            GameObject instance = Instantiate(prefab);
             CGDetailViewController controller = instance.GetComponent<CGDetailViewController>();
             controller.bean = bean;
             instance.transform.SetParent(canvas.transform, false);

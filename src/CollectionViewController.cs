@@ -86,9 +86,9 @@ public class CollectionViewController : MyMonoBehaviour
 
     private void set_table_view(){
         for (int i = 0; i < listArray.Count; i++) {
-            GameObject load = Resources.Load ("Prefabs/SelectCell3")as GameObject;
-            GameObject parent = GameObject.Instantiate (load) as GameObject;
-            SelectCell3 script = parent.GetComponent<SelectCell3> ();
+            GameObject prefab = Resources.Load ("Prefabs/SelectCell3")as GameObject;
+            GameObject cellObject = GameObject.Instantiate (prefab);
+            SelectCell3 script = cellObject.GetComponent<SelectCell3> ();
             script.index = i;
             FreeStageBean bean = listArray [i];
             string titleString = string.Format ("{0}{1}{2}", bean.value1, bean.value2, bean.value3);
@@ -118,7 +118,7 @@ public class CollectionViewController : MyMonoBehaviour
             script.action = (section,index)=> {
                 didSelectRowAtIndexPath(section,index);
             };
-            parent.transform.SetParent (scroll_contents.transform, false);
+            cellObject.transform.SetParent (scroll_contents.transform, false);
         }
     }
 
