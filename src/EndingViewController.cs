@@ -22,7 +22,7 @@ public class EndingViewController : MonoBehaviour {
 
     /// <summary>
     /// Order of the chain: voice, then mode, then clearED, then reset, then end; showAlert sets
-    /// tapFlg to the next step before showing the current one.
+    /// nextAlert to the next step before showing the current one.
     /// </summary>
     enum show_alertNo {
         alert_first,
@@ -33,7 +33,7 @@ public class EndingViewController : MonoBehaviour {
         alert_end
     }
 
-    show_alertNo tapFlg;
+    show_alertNo nextAlert;
 
     void Awake() {
         AppDelegate appDelegate = GameObject.Find("AppDelegate").GetComponent<AppDelegate>();
@@ -53,23 +53,23 @@ public class EndingViewController : MonoBehaviour {
         tmpStageClient = new tmpStageClient(Util.getCharaSystemDB());
         systemClient = new SystemClient();
 
-        tapFlg = show_alertNo.alert_first;
+        nextAlert = show_alertNo.alert_first;
 
         view_staff.GetComponent<CanvasGroup>().alpha = 0;
 
         // 初エンディング判定
-        var ssl_client = new SysStageListClient(Util.getCharaSystemDB());
+        var sysStageClient = new SysStageListClient(Util.getCharaSystemDB());
         // Category 2 rows are the endings already seen; none means this is the first ending of
         // all.
-        var ssl_list = ssl_client.getData(2);
+        var endingList = sysStageClient.getData(Model.CATEGORY_ENDING);
 
         // 初めてのエンディングではボイスモード解放から表示する
-        if (ssl_list.Count == 0) {
-            tapFlg = show_alertNo.alert_voice;
+        if (endingList.Count == 0) {
+            nextAlert = show_alertNo.alert_voice;
 
-        } else if (ssl_client.chkStage(stageID) == false) {
+        } else if (sysStageClient.chkStage(stageID) == false) {
             // This ending has not been recorded yet, so the bonus SP coins are given.
-            tapFlg = show_alertNo.alert_clearED;
+            nextAlert = show_alertNo.alert_clearED;
         } else {
             SysFreeClient sfc = new SysFreeClient();
 
@@ -78,12 +78,12 @@ public class EndingViewController : MonoBehaviour {
                 sfc.updateStage(0 , 2 , 0);
             }
 
-            tapFlg = show_alertNo.alert_reset;
+            nextAlert = show_alertNo.alert_reset;
         }
 
         // Recorded after the checks above; if done first, it would make every ending look already
         // seen.
-        ssl_client.insertStageData (2 , stageID, 0 , 0);
+        sysStageClient.insertStageData (Model.CATEGORY_ENDING , stageID, 0 , 0);
     }
 
     void viewWillAppear() {
@@ -104,7 +104,7 @@ public class EndingViewController : MonoBehaviour {
             Observable.Timer(TimeSpan.FromMilliseconds(1000))
                 .Subscribe(_ =>
                     {
-                        showAlert(tapFlg);
+                        showAlert(nextAlert);
                     }
                 );
         });
@@ -114,7 +114,7 @@ public class EndingViewController : MonoBehaviour {
         if (alertFlg == show_alertNo.alert_voice) {
             // The next step is set before the alert is shown, so the OK callback moves on to the
             // mode step.
-            tapFlg = show_alertNo.alert_mode;
+            nextAlert = show_alertNo.alert_mode;
 
             // ボイスモード解放処理
             systemClient.updateEDFlg();
@@ -123,10 +123,10 @@ public class EndingViewController : MonoBehaviour {
             param.Add ("titleImg" , "alert_msg_talk");
             param.Add ("message" , "ホーム画面でキャラクターをタップするとキャラクターのボイスを楽しめるようになります。\nキャラクターのボイスは「フリーモード」→「トークチャレンジモード」でステージをクリアするとボイスが追加されていきます");
             GeneralAlertView.show_alertBonus (param).action_ok_click = (obj) => {
-                showAlert(tapFlg);
+                showAlert(nextAlert);
             };
         } else if (alertFlg == show_alertNo.alert_mode) {
-            tapFlg = show_alertNo.alert_clearED;
+            nextAlert = show_alertNo.alert_clearED;
 
             SysFreeClient sfc = new SysFreeClient();
             // Unlocks free-mode entries 2 and 3, the two modes named in the message.
@@ -137,12 +137,12 @@ public class EndingViewController : MonoBehaviour {
             param.Add ("titleImg" , "alert_msg_callenge");
             param.Add ("message" , "「フリーモード」にトークチャレンジとスコアアタックが追加されました。\nトークチャレンジでは各ステージをクリアしていくと、ボイスモードでしゃべる言葉が増えていきます。スコアアタックは自慢の腕前で世界ランキング１位を目指そう");
             GeneralAlertView.show_alertBonus (param).action_ok_click = (obj) => {
-                showAlert(tapFlg);
+                showAlert(nextAlert);
             };
 
         } else if (alertFlg == show_alertNo.alert_clearED) {
 
-            tapFlg = show_alertNo.alert_reset;
+            nextAlert = show_alertNo.alert_reset;
 
             // +10SPした
             var bean = systemClient.getAllData();
@@ -154,12 +154,12 @@ public class EndingViewController : MonoBehaviour {
             param.Add ("titleImg" , "alert_msg_clear");
             param.Add ("message" , "初めてこのエンディングに辿り着きました。\nボーナスとしてSPコインを差し上げます");
             GeneralAlertView.show_alertBonus (param).action_ok_click = (obj) => {
-                showAlert(tapFlg);
+                showAlert(nextAlert);
             };
 
         }  else {
 
-            tapFlg = show_alertNo.alert_end;
+            nextAlert = show_alertNo.alert_end;
 
             var param = new Dictionary<string,string>();
             param.Add ("titleImg" , "alert_msg_ed");
