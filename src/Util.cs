@@ -108,7 +108,7 @@ public class Util
 		// The path is relative to a Resources/Images folder with no file extension; the result is
 		// null if no asset is found.
 		Sprite DSprite =
-			(Sprite)Resources.Load<Sprite>("Images/" + path);
+			Resources.Load<Sprite>("Images/" + path);
 		return DSprite;
 	}
 	/**
@@ -119,7 +119,7 @@ public class Util
 	public static Sprite getJpgImagePath(string path){
 
 		Sprite DSprite =
-			(Sprite)Resources.Load<Sprite>("Images/" + path);
+			Resources.Load<Sprite>("Images/" + path);
 		return DSprite;
 	}
 
