@@ -75,9 +75,9 @@ public class ButtonAnimeSet : MonoBehaviour {
     /// <summary>
     /// 遅延初期設定時間後にボタンを縮ませるアニメーションメソッド
     /// </summary>
-    /// <param name="msec">アニメーションさせる際の時間</param>
+    /// <param name="duration">アニメーションさせる際の時間</param>
     /// <param name="delay">遅延初期設定にする時間</param>
-    public void shurink_scale(float msec, float delay, Action action)
+    public void shurink_scale(float duration, float delay, Action action)
     {
         Vector3 target_scale = gameObject.GetComponent<RectTransform>().localScale;
 
@@ -89,7 +89,7 @@ public class ButtonAnimeSet : MonoBehaviour {
                 // X and y go from 1 to 0 regardless of the starting scale; only z is kept.
                 gameObject.GetComponent<RectTransform>().localScale = new Vector3(value, value, target_scale.z);
 
-            }, 1.0f, 0.0f, msec)
+            }, 1.0f, 0.0f, duration)
 
         .setEaseInOutQuart()
         .setOnComplete(

@@ -27,10 +27,10 @@ public class ScrollViewAppear : MonoBehaviour
     }
 
     //スライド開始
-    public void move_start(int value)
+    public void move_start(int msec)
     {
         // 指定ミリ秒後に処理実行
-        var observable = Observable.Timer(System.TimeSpan.FromMilliseconds(value))
+        Observable.Timer(System.TimeSpan.FromMilliseconds(msec))
                                 .Subscribe(_ =>
                                 {
                                     this.show();
