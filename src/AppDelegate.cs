@@ -339,7 +339,7 @@ public class AppDelegate : MonoBehaviour {
 		});
 	}
 
-	public void set_leaderborad(int score, string leaderboard, Action<bool> callback)
+	public void set_leaderboard(int score, string leaderboard, Action<bool> callback)
 	{
 		GameServices.SignIn((bool success) => {
 			if (!success) {

@@ -416,7 +416,7 @@ public class BaseResultViewController : PurchaseBase
     /// 取得コインの表示演出を行うメソッド
     /// </summary>
     /// <remarks>
-    /// <seealso cref="showPerfectLable"/>
+    /// <seealso cref="showPerfectLabel"/>
     /// </remarks>
     void showCoinLabel()
     {
@@ -427,7 +427,7 @@ public class BaseResultViewController : PurchaseBase
             // 指定時間後に実行
             Observable.Timer(TimeSpan.FromMilliseconds(300f)).Subscribe(x =>
             {
-                showPerfectLable();
+                showPerfectLabel();
             });
 
             return;
@@ -440,7 +440,7 @@ public class BaseResultViewController : PurchaseBase
             // 指定時間後に実行
             Observable.Timer(TimeSpan.FromMilliseconds(300f)).Subscribe(x =>
             {
-                showPerfectLable();
+                showPerfectLabel();
             });
             return;
         }
@@ -480,7 +480,7 @@ public class BaseResultViewController : PurchaseBase
 
                 Observable.Timer(TimeSpan.FromMilliseconds(300f)).Subscribe(x =>
                 {
-                    showPerfectLable();
+                    showPerfectLabel();
                 });
                 return;
             }
@@ -495,9 +495,9 @@ public class BaseResultViewController : PurchaseBase
     /// パーフェクト日理数の表示演出を行うメソッド
     /// </summary>
     /// <remarks>
-    /// <seealso cref="showGoodLable"/>
+    /// <seealso cref="showGoodLabel"/>
     /// </remarks>
-    void showPerfectLable()
+    void showPerfectLabel()
     {
 
 
@@ -512,7 +512,7 @@ public class BaseResultViewController : PurchaseBase
 				{
 				    Observable.Timer(TimeSpan.FromMilliseconds(200f)).Subscribe(x =>
 				    {
-				        showGoodLable();
+				        showGoodLabel();
 				    });
 
 				});
@@ -523,9 +523,9 @@ public class BaseResultViewController : PurchaseBase
     /// グッド日理数の表示演出を行うメソッド
     /// </summary>
     /// <remarks>
-    /// <seealso cref="showBadLable"/>
+    /// <seealso cref="showBadLabel"/>
     /// </remarks>
-    void showGoodLable()
+    void showGoodLabel()
     {
         LeanTween.value(gameObject, (float value) =>
         {
@@ -538,7 +538,7 @@ public class BaseResultViewController : PurchaseBase
                 {
                     Observable.Timer(TimeSpan.FromMilliseconds(200f)).Subscribe(x =>
                     {
-                        showBadLable();
+                        showBadLabel();
                     });
 
                 });
@@ -548,9 +548,9 @@ public class BaseResultViewController : PurchaseBase
     /// ノーマル日理数の表示演出を行うメソッド
     /// </summary>
     /// <remarks>
-    /// <seealso cref="showMissLable"/>
+    /// <seealso cref="showMissLabel"/>
     /// </remarks>
-    void showBadLable()
+    void showBadLabel()
     {
         LeanTween.value(gameObject, (float value) =>
         {
@@ -564,7 +564,7 @@ public class BaseResultViewController : PurchaseBase
 
                     Observable.Timer(TimeSpan.FromMilliseconds(200f)).Subscribe(x =>
                     {
-                        showMissLable();
+                        showMissLabel();
                     });
 
                 });
@@ -576,7 +576,7 @@ public class BaseResultViewController : PurchaseBase
     /// <remarks>
     /// <seealso cref="showRankLabel"/>
     /// </remarks>
-    void showMissLable()
+    void showMissLabel()
     {
         LeanTween.value(gameObject, (float value) =>
         {

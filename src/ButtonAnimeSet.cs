@@ -8,7 +8,7 @@ using UnityEngine;
 /// ボタンの大きさを膨らませるアニメーション、縮ませるアニメーションを付与
 /// </remarks>
 /// <seealso cref="appear_anime"/>
-/// <seealso cref="shurink_scale"/>
+/// <seealso cref="shrink_scale"/>
 public class ButtonAnimeSet : MonoBehaviour {
 
     // The resting size, as the object wakes, before a pop or a shrink changes it.
@@ -77,7 +77,7 @@ public class ButtonAnimeSet : MonoBehaviour {
     /// </summary>
     /// <param name="duration">アニメーションさせる際の時間</param>
     /// <param name="delay">遅延初期設定にする時間</param>
-    public void shurink_scale(float duration, float delay, Action action)
+    public void shrink_scale(float duration, float delay, Action action)
     {
         Vector3 target_scale = gameObject.GetComponent<RectTransform>().localScale;
 

@@ -52,29 +52,29 @@ public class FreeResultViewController : BaseResultViewController
 
         if(newrecord)
         {
-            string leaderbord = null;
+            string leaderboard = null;
 
             // categoryNo 1–4 picks the leaderboard. Any other value leaves it null.
             switch (appDelegate.playdata.freebean.categoryNo)
             {
                 case 1:
-                    leaderbord = "YOUR_LEADERBOARD_ID_1";
+                    leaderboard = "YOUR_LEADERBOARD_ID_1";
                     break;
                 case 2:
-                    leaderbord = "YOUR_LEADERBOARD_ID_2";
+                    leaderboard = "YOUR_LEADERBOARD_ID_2";
                     break;
                 case 3:
-                    leaderbord = "YOUR_LEADERBOARD_ID_3";
+                    leaderboard = "YOUR_LEADERBOARD_ID_3";
                     break;
                 case 4:
-                    leaderbord = "YOUR_LEADERBOARD_ID_4";
+                    leaderboard = "YOUR_LEADERBOARD_ID_4";
                     break;
             }
 
          
             // A failed post only shows a notice, because the local record has already been
             // written.
-            appDelegate.set_leaderborad(this.score,leaderbord, success =>
+            appDelegate.set_leaderboard(this.score,leaderboard, success =>
             {
                 if (success == false)
                 {

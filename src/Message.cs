@@ -102,7 +102,7 @@ public class Message{
     public const string HELPMESSAGE_SHOP =              "ショップではストーリーモードでステージを解放したりリトライできるSPコインを購入できたり、SPコインを普通コインに換金することができます。";
     public const string HELPMESSAGE_SHOP_COIN =         "SPコインを購入できます。\n買い過ぎたSPコインは払い戻しできませんのでご注意ください。\nまたアプリを削除した場合リセットされたコインも払い戻しはできません。";
     public const string HELPMESSAGE_MENU =              "メニューでは設定やストーリーでクリアしたリストを確認することができます。";
-    public const string HELPMESSAGE_TALKMODR =          "トークチャレンジモードでクリアしたボイスをしゃべらすことができます。\n彼女をタップしてボイスを集めよう。めざせコンプリート！";
+    public const string HELPMESSAGE_TALKMODE =          "トークチャレンジモードでクリアしたボイスをしゃべらすことができます。\n彼女をタップしてボイスを集めよう。めざせコンプリート！";
     public const string HELPMESSAGE_VOICECOLLECTION =   "トークモードで解放したボイスをいつでも聞くことができます。";
     public const string HELPMESSAGE_SETTING =           "BGM・SEのON/OFF\nプレイヤーの名前を変更することができます。";
     public const string HELPMESSAGE_CREDIT =            "開発に携わって頂いたスタッフの方々です";

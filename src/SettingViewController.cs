@@ -22,10 +22,10 @@ public class SettingViewController : MonoBehaviour
         appDelegate = GameObject.Find("AppDelegate").GetComponent<AppDelegate>();
         sysClient = new SystemClient();
 
-        this.vidDidLoad();
+        this.viewDidLoad();
     }
 
-    private void vidDidLoad()
+    private void viewDidLoad()
     {
 
         this.set_tableview();

@@ -347,20 +347,20 @@ public class ShopViewController : PurchaseBase {
         string param1 = (string)vars[1];
         string param2 = (string)vars[2];
         switch( (AdfurikunMovieRewardUtility.ADF_MovieStatus)state) {
-            case AdfurikunMovieRewardUtility.ADF_MovieStatus.ADF_MOVIE_PREPARE_SUCCESS:
+            case AdfurikunMovieRewardUtility.ADF_MovieStatus.PrepareSuccess:
                 Debug.Log("準備完了");
                 break;
-            case AdfurikunMovieRewardUtility.ADF_MovieStatus.ADF_MOVIE_START:
+            case AdfurikunMovieRewardUtility.ADF_MovieStatus.StartPlaying:
                 Debug.Log("再生開始");
                 break;
-            case AdfurikunMovieRewardUtility.ADF_MovieStatus.ADF_MOVIE_FINISH:
+            case AdfurikunMovieRewardUtility.ADF_MovieStatus.FinishedPlaying:
                 Debug.Log("再生完了");
                 AdsDidCompleteShow();
                 break;
-            case AdfurikunMovieRewardUtility.ADF_MovieStatus.ADF_MOVIE_FAILED:
+            case AdfurikunMovieRewardUtility.ADF_MovieStatus.FailedPlaying:
                 Debug.Log("再生失敗");
                 break;
-            case AdfurikunMovieRewardUtility.ADF_MovieStatus.ADF_MOVIE_CLOSE:
+            case AdfurikunMovieRewardUtility.ADF_MovieStatus.AdClose:
                 Debug.Log("動画を閉じた");
                 AdsDidHide();
                 break;

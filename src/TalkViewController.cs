@@ -134,9 +134,9 @@ public class TalkViewController : MyMonoBehaviour {
 		{
 				LeanTween.moveLocal(this.view_voicerelease,new Vector3(this.view_voicerelease.GetComponent<RectTransform>().localPosition.x,-Screen.height*0.5f - this.view_voicerelease.GetComponent<RectTransform>().sizeDelta.y,this.view_voicerelease.GetComponent<RectTransform>().localPosition.z),0.2f);
 
-				btn_back.GetComponent<ButtonAnimeSet>().shurink_scale(0.15f,0.1f,null);
-				btn_collection.GetComponent<ButtonAnimeSet>().shurink_scale(0.15f,0.1f,null);
-			btn_help.GetComponent<ButtonAnimeSet> ().shurink_scale (0.15f, 0.1f, delegate {
+				btn_back.GetComponent<ButtonAnimeSet>().shrink_scale(0.15f,0.1f,null);
+				btn_collection.GetComponent<ButtonAnimeSet>().shrink_scale(0.15f,0.1f,null);
+			btn_help.GetComponent<ButtonAnimeSet> ().shrink_scale (0.15f, 0.1f, delegate {
 				SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("HomeScene");
 			});
 		}

@@ -9,7 +9,7 @@ using PluginStandIns;
 
 public class AdfurikunMovieRewardUtility
 {
-    /// <summary>The statuses reported to MovieRewardCallback; the two spellings the game uses name the same values.</summary>
+    /// <summary>The statuses reported to MovieRewardCallback.</summary>
     public enum ADF_MovieStatus
     {
         PrepareSuccess = 1,
@@ -17,11 +17,6 @@ public class AdfurikunMovieRewardUtility
         FinishedPlaying = 3,
         FailedPlaying = 4,
         AdClose = 5,
-        ADF_MOVIE_PREPARE_SUCCESS = PrepareSuccess,
-        ADF_MOVIE_START = StartPlaying,
-        ADF_MOVIE_FINISH = FinishedPlaying,
-        ADF_MOVIE_FAILED = FailedPlaying,
-        ADF_MOVIE_CLOSE = AdClose,
     }
 
     const string AdKey = "movie_reward";
