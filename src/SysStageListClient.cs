@@ -109,7 +109,7 @@ public class SysStageListClient : DataBaseClient{
 	/// Migration step that adds the rank column when an older table lacks it. It must run before
 	/// any select, because selectGeneral reads rank.
 	/// </summary>
-	public void addColum_risaRank(){
+	public void addColumn_risaRank(){
 		if (!base.isFieldExist("tb_sysStageList", "rank"))
 		{
 			string sql = string.Format("ALTER TABLE {0} ADD COLUMN {1} {2}", "tb_sysStageList", "rank", "integer");

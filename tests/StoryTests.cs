@@ -391,7 +391,7 @@ public class StoryTests
         db.ExecuteNonQuery("CREATE TABLE tb_sysStageList (no INTEGER PRIMARY KEY AUTOINCREMENT, category INTEGER, stageID TEXT, score INTEGER, createDate TEXT)");
         db.ExecuteNonQuery("INSERT INTO tb_sysStageList (category, stageID, score, createDate) VALUES (1, 'A0010', 935, '')");
         var client = new SysStageListClient(Util.getCharaSystemDB());
-        client.addColum_risaRank();
+        client.addColumn_risaRank();
         SysStageListBean clear = client.getStageListData("A0010");
         Assert.Equal(935, clear.score);
         Assert.Equal(0, clear.rank);
